@@ -1,0 +1,65 @@
+using DG.Tweening;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class SandboxTesting : MonoBehaviour
+{
+	[Header("Appearance")]
+	public float DemolishInterval = 0.3f;
+	public float DemolishStartingDelay = 0.5f;
+	public float BuildingTime = 2.8f;
+
+	public Building[] Buildings;
+	public GameObject dustVfxPrefab;
+	public CardSelectable CardSel;
+
+	public void ResetCard()
+	{
+	}
+
+	public void SelectCard()
+	{
+		CardSel.SelectionCofirm(true);
+	}
+
+	public void SpawnBuildings()
+	{
+		Card.Type t = Card.Type.BloodTearSpring;
+		foreach (Building building in Buildings)
+		{
+			// Random.Range with int arguments excludes the upper bound, so each building gets one
+			// of card types 0 to 17.
+			t = (Card.Type)UnityEngine.Random.Range(0, 18);
+			building.Build(t, true);
+		}
+	}
+
+	public void DemolishBuildings()
+	{
+		if (dustVfxPrefab != null)
+		{
+			Instantiate(dustVfxPrefab, transform);
+		}
+
+		// Nearest buildings (smallest DistanceSqr) fall first, each DemolishInterval after the
+		// previous one; with the defaults that is 0.5 s, 0.8 s, 1.1 s and so on.
+		List<Building> bds = Buildings.OrderBy(x => x.DistanceSqr).ToList();
+		float delay = DemolishStartingDelay;
+		foreach (Building building in bds)
+		{
+			building.Demolish(true, delay);
+			delay += DemolishInterval;
+		}
+	}
+
+	void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}
