@@ -37,6 +37,8 @@ public class AchievementInfo
     private int points;
     public int Points { get { return points; } }
 
+    private bool isNotified;
+
 
     /// <summary>
     /// Unlocks by Name, not Id. Does nothing while the Easy Mobile runtime is not initialized.
@@ -51,5 +53,12 @@ public class AchievementInfo
     
     void UnlockCallback(bool isUnlockedSuccesfully)
     {
+        // Unlock is called again while a condition holds, so only the first success is shown.
+        if (isUnlockedSuccesfully && !isNotified)
+        {
+            isNotified = true;
+            NotificationsController.Instance.NotifyAchievement(this);
+            AchievementHistory.Instance.AddNotification(this);
+        }
     }
 }

@@ -3,14 +3,14 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Checks achievement conditions at game events and unlocks them by id. Every entry point returns
-/// early when the player's profile is inactive or the opponent disables achievements against them.
+/// early when the player's profile may not earn achievements or the opponent disables them.
 /// A condition that keeps holding calls Unlock again at each event.
 /// </summary>
 public class AchievementTester
 {
     public static void OnCardPlayed(PlayerController player, Profile opponentProfile)
     {
-        if (!player.profile.isActiveAndEnabled || !opponentProfile.IsAchievementAgainstThisPlayerEnabled)
+        if (!player.profile.IsAchievementPossible || !opponentProfile.IsAchievementAgainstThisPlayerEnabled)
             return;
         
         // Suit checks count only non-relic cards.
@@ -28,11 +28,14 @@ public class AchievementTester
         GrandMasterOfSpirit(tableWithoutRelics);
         GrandMasterOfCourt(tableWithoutRelics);
         GrandMasterOfLife(tableWithoutRelics);
+
+        OvertakeTheEra(tableWithoutRelics);
+        EnormousOvertake(tableWithoutRelics);
     }
 
     public static void OnRoundEnded(int round, Scoring scoring, PlayerController player, PlayerController opponent, int playerMainId, int opponentId)
     {
-        if (!player.profile.isActiveAndEnabled || !opponent.profile.IsAchievementAgainstThisPlayerEnabled)
+        if (!player.profile.IsAchievementPossible || !opponent.profile.IsAchievementAgainstThisPlayerEnabled)
             return;
 
         List<Card> tableWithRelics = player.GetTableWithRelicsCopy();
@@ -49,6 +52,7 @@ public class AchievementTester
         ThreeZero(round, player, opponent);
 
         Collectionist(tableWithRelics, playerScoreInfo);
+        PrioritizedGoal(tableWithRelics, playerScoreInfo);
 
         // Arguments are the achievement id, the card, and the points that card must reach, e.g. id
         // 27 needs MazeOfTheDamned to score at least 26.
@@ -63,7 +67,7 @@ public class AchievementTester
 
     public static void OnGameEnded(PlayerController player, PlayerController opponent)
     {
-        if (!player.profile.isActiveAndEnabled || !opponent.profile.IsAchievementAgainstThisPlayerEnabled)
+        if (!player.profile.IsAchievementPossible || !opponent.profile.IsAchievementAgainstThisPlayerEnabled)
             return;
 
         // Totals sum rounds 0 to 2, so ScoreForRound needs at least three entries.
@@ -80,7 +84,7 @@ public class AchievementTester
 
     public static void OnPromote(Profile profile)
     {
-        if (!profile.isActiveAndEnabled)
+        if (!profile.IsAchievementPossible)
             return;
 
         GodKing(profile);

@@ -66,10 +66,10 @@ public class Card
     }
 
     [XmlElement]
-    public Type type { get; private set; }
+    public Type type { get; set; }
     
     [XmlElement]
-    public Suit suit { get; private set; }
+    public Suit suit { get; set; }
 
     /// <summary>
     /// Unlisted values return 0, which Setup treats as having no points.

@@ -46,6 +46,8 @@ public class CardAvatarLayout : MonoBehaviour
     public CardShadow Shadow;
     public CardShadow Outline;
 
+    public bool IsLocked { get; private set; }
+
     /// <summary>
     /// Must be called after the card object exists; order matters because RuleBarAdjust reads the
     /// rule text width, so the text is set first.
@@ -75,6 +77,7 @@ public class CardAvatarLayout : MonoBehaviour
 
     public void SetLocked(bool isLocked)
     {
+        IsLocked = isLocked;
         if ( DarkFace != null )
         {
             DarkFace.SetActive(isLocked);       
@@ -109,6 +112,17 @@ public class CardAvatarLayout : MonoBehaviour
         if (BackFace != null)
         {
             BackFace.GetComponent<SpriteRenderer>().sortingLayerName = pickedLayerName;
+        }
+    }
+
+    /// <summary>
+    /// Start of the way back to the hand: the moving outline goes off.
+    /// </summary>
+    public void BackToHandBegin()
+    {
+        if (Outline != null)
+        {
+            Outline.Hide();
         }
     }
 

@@ -71,6 +71,17 @@ public class CardSelectable : MonoBehaviour {
         }
     }
 
+    public void SelectionVfxLayerOrderChange(int orderInLayer)
+    {
+        if (SelectionVfx != null)
+        {
+            foreach (Renderer r in SelectionVfx.GetComponentsInChildren<Renderer>())
+            {
+                r.sortingOrder = orderInLayer;
+            }
+        }
+    }
+
     public void SelectAsRelic()
     {
         FlushVfx();

@@ -148,6 +148,10 @@ public class CardsConfig : MonoBehaviour
         public string Rule => _rule;
 
         [SerializeField]
+        private I2.Loc.LocalizedString _description;
+        public string Description => _description;
+
+        [SerializeField]
         private Sprite _face;
         public Sprite Face { get { return _face;} set { _face = value;} }
 

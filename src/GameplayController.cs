@@ -987,12 +987,12 @@ public class GameplayControl
     public const int TurnsMax = 5;
 
     [System.Xml.Serialization.XmlElementAttribute]
-    public int PlayerActiveId { get; private set; }
+    public int PlayerActiveId { get; set; }
     public int PlayerInacitveId { get { return 1 - PlayerActiveId; } }
     [System.Xml.Serialization.XmlElementAttribute]
-    public int Round { get; private set; }
+    public int Round { get; set; }
     [System.Xml.Serialization.XmlElementAttribute]
-    public int Turn { get; private set; }
+    public int Turn { get; set; }
     [System.Xml.Serialization.XmlElementAttribute]
     private GameplayState state;
     public GameplayState State

@@ -45,7 +45,7 @@ public class HudController : MonoBehaviour {
             Info[i].Score.SetScore(gameplay.PlayerByMapSide(i).ScoreCurrent, false, false);
         }
     }
-    public void Refresh(bool isVfx) {
+    public void Refresh(bool isVfx = true) {
         for (int i = 0; i < 2; ++i)
         {
             Info[i].TableInfo.Refresh(gameplay.PlayerByMapSide(i), isVfx);

@@ -351,6 +351,7 @@ public class Profile : MonoBehaviour
         // The opponent id must have a stats entry. Entries are made for the known profiles when
         // data is generated.
         data.Stats.GetStatsForOpponent(opponentProfileId).GamesPlayed += 1;
+        QuestsProgressSnapshot();
         SavePersisted();
         OnProfileDataChanged?.Invoke();
     }
@@ -374,8 +375,11 @@ public class Profile : MonoBehaviour
     {
         if (IsProgressPossible)
         {
+            int oldLevel = data.Level;
             data.Xp += xp;
             data.Level = ProfilesManager.Instance.Titles.GetLevel(data.Xp);
+            if (data.Level > oldLevel)
+                AchievementTester.OnPromote(this);
             PortraitsUnlockStatusUpdate();
             SavePersisted();
             OnProfileDataChanged?.Invoke();
