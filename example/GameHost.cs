@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using Lean.Touch;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Does the engine's part for the game: loads the scenes, runs the frame loop and turns typed commands into
+/// clicks, text, fingers and waiting; prints what is on screen.
+/// </summary>
+public class GameHost
+{
+    public const float Frame = 1f / 30f;
+
+    public GameHost(int seed, string saveFolder)
+    {
+        Engine.Reset();
+        Application.QuitRequested = false;
+        Application.persistentDataPath = saveFolder;
+        UnityEngine.Random.InitState(seed);
+        Scenes.Register();
+    }
+
+    /// <summary>The bootstrap scene, whose SceneLoader loads the gameplay scene.</summary>
+    public void Start()
+    {
+        Engine.LoadScene(Scenes.Bootstrap);
+        Engine.Run(1);
+    }
+
+    public static readonly string Help =
+        "commands: click NAME | type TEXT | drag CARD | tap [CARD|NAME|X Y] | hold CARD SECONDS | swipe DX | " +
+        "slider NAME VALUE | toggle NAME | wait SECONDS | show | quit";
+
+    /// <summary>Carries out one command line; false when the program should end.</summary>
+    public bool Execute(string line)
+    {
+        string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
+        switch (words[0].ToLowerInvariant())
+        {
+            case "click":
+                Find<Button>(arg).Press();
+                break;
+            case "type":
+                Find<TMP_InputField>(null).text = arg;
+                break;
+            case "drag":
+                Drag(HandCard(arg));
+                break;
+            case "tap":
+                Touch(Point(arg), 0.1f);
+                break;
+            case "hold":
+                int split = arg.LastIndexOf(' ');
+                Touch(Point(arg.Substring(0, split)), Number(arg.Substring(split + 1)));
+                break;
+            case "swipe":
+                Vector2 start = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
+                Move(start, start + new Vector2(Number(arg), 0));
+                break;
+            case "slider":
+                int at = arg.LastIndexOf(' ');
+                Find<Slider>(arg.Substring(0, at)).value = Number(arg.Substring(at + 1));
+                break;
+            case "toggle":
+                Find<ToggleSwitch>(arg).GetComponent<Button>().Press();
+                break;
+            case "wait":
+                Engine.Run(Number(arg), Frame);
+                return !Application.QuitRequested;
+            case "show":
+                return true;
+            case "quit":
+                return false;
+            default:
+                throw new ArgumentException("unknown command '" + words[0] + "'; " + Help);
+        }
+        Engine.Run(0.2f, Frame);
+        return !Application.QuitRequested;
+    }
+
+    static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
+
+    /// <summary>The active component of type T on an object of that name (any, when name is null).</summary>
+    public static T Find<T>(string name) where T : Component
+    {
+        T found = UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(c => name == null || c.name == name);
+        if (found == null)
+        {
+            throw new ArgumentException("nothing on screen called '" + name + "' (" + typeof(T).Name + ")");
+        }
+        return found;
+    }
+
+    /// <summary>The cards of the active hand, left to right.</summary>
+    public static List<CardController> Hand()
+    {
+        return UnityEngine.Object.FindObjectsOfType<CardController>()
+            .Where(c => c.state != CardController.State.discard && c.transform.position.y > -100)
+            .OrderBy(c => c.transform.position.x).ToList();
+    }
+
+    /// <summary>A hand card by its number (from 1, left to right) or its card type.</summary>
+    static CardController HandCard(string which)
+    {
+        List<CardController> hand = Hand();
+        CardController card = int.TryParse(which, out int n) && n >= 1 && n <= hand.Count
+            ? hand[n - 1]
+            : hand.FirstOrDefault(c => c.card.type.ToString().Equals(which, StringComparison.OrdinalIgnoreCase));
+        if (card == null)
+        {
+            throw new ArgumentException("no card '" + which + "' in the hand");
+        }
+        return card;
+    }
+
+    /// <summary>
+    /// Where a tap goes: "X Y" on screen; a hand card; a card to choose (by type); an object by name; or, with
+    /// nothing given, a free corner of the screen.
+    /// </summary>
+    static Vector2 Point(string what)
+    {
+        string[] xy = what.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (xy.Length == 0)
+        {
+            return new Vector2(UnityEngine.Screen.width - 20, 20);
+        }
+        if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x))
+        {
+            return new Vector2(x, Number(xy[1]));
+        }
+        Component target = (Component)Hand().FirstOrDefault(c => c.card.type.ToString().Equals(what, StringComparison.OrdinalIgnoreCase))
+            ?? UnityEngine.Object.FindObjectsOfType<CardSelectable>().FirstOrDefault(c => c.Card != null && c.Card.type.ToString().Equals(what, StringComparison.OrdinalIgnoreCase))
+            ?? (Component)UnityEngine.Object.FindObjectsOfType<Transform>().FirstOrDefault(t => t.name == what);
+        if (target == null)
+        {
+            throw new ArgumentException("nothing on screen called '" + what + "'");
+        }
+        Collider collider = target.GetComponentInChildren<Collider>();
+        return collider != null ? (Vector2)collider.bounds.center : (Vector2)target.transform.position;
+    }
+
+    /// <summary>A finger put down on a hand card, moved onto the table's drop area and lifted.</summary>
+    static void Drag(CardController card)
+    {
+        HandController hand = card.GetComponentInParent<HandController>();
+        Move(card.GetComponentInChildren<Collider>().bounds.center, hand.DropArea.bounds.center);
+    }
+
+    static void Move(Vector2 from, Vector2 to)
+    {
+        LeanTouch.SimulateDown(from);
+        Engine.Run(0.3f, Frame);
+        for (int i = 1; i <= 10; i++)
+        {
+            LeanTouch.SimulateMove(Vector2.Lerp(from, to, i / 10f));
+            Engine.Step(Frame);
+        }
+        Engine.Run(0.3f, Frame);
+        LeanTouch.SimulateUp();
+        Engine.Step(Frame);
+    }
+
+    static void Touch(Vector2 point, float seconds)
+    {
+        LeanTouch.SimulateDown(point);
+        Engine.Run(seconds, Frame);
+        LeanTouch.SimulateUp();
+        Engine.Step(Frame);
+    }
+
+    /// <summary>What is on screen: the active panels, texts, buttons, the hand and the table log.</summary>
+    public static string Screen()
+    {
+        var s = new StringBuilder();
+        s.AppendLine(string.Format(CultureInfo.InvariantCulture, "== t={0:0.0}s", Time.time));
+        Line(s, "panels", UnityEngine.Object.FindObjectsOfType<MenuPanel>().Select(p => p.name));
+        Line(s, "texts", UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>()
+            .Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.name + "=\"" + t.text + "\""));
+        Line(s, "buttons", UnityEngine.Object.FindObjectsOfType<Button>()
+            .Select(b => "[" + b.name + (b.interactable ? "" : " (disabled)") + "]"));
+        Line(s, "hand", Hand().Select((c, i) => (i + 1) + ":" + c.card.type + (c.IsLocked ? " (locked)" : "")));
+        Line(s, "choose", UnityEngine.Object.FindObjectsOfType<CardSelectable>().Where(c => c.Card != null).Select(c => c.Card.type.ToString()));
+        Line(s, "log", UnityEngine.Object.FindObjectsOfType<LogEntryController>().Select(l => l.CardType + (l.isLeftSided ? "(left)" : "(right)") + (l.scoreLabel != null ? "=" + l.scoreLabel.text : "")));
+        return s.ToString();
+    }
+
+    static void Line(StringBuilder s, string title, IEnumerable<string> items)
+    {
+        string[] all = items.ToArray();
+        if (all.Length > 0)
+        {
+            s.AppendLine(title + ": " + string.Join(" ", all));
+        }
+    }
+}
