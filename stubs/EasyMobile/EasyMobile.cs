@@ -11,12 +11,13 @@ namespace EasyMobile
         static bool initialized;
 
         public static void Init() { initialized = true; }
+        internal static void Reset() { initialized = false; GameServices.unlocked.Clear(); }
         public static bool IsInitialized() { return initialized; }
     }
 
     public static class GameServices
     {
-        static readonly List<string> unlocked = new List<string>();
+        internal static readonly List<string> unlocked = new List<string>();
 
         /// <summary>Host API: the names of the achievements unlocked so far, in order.</summary>
         public static IReadOnlyList<string> UnlockedAchievements { get { return unlocked; } }

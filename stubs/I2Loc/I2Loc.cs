@@ -47,6 +47,7 @@ namespace I2.Loc
     {
         const string PrefsKey = "I2 Language";
         static string currentLanguage;
+        internal static void Reset() { currentLanguage = null; }
 
         /// <summary>The language chosen last (also after a restart), else the first one of the sources.</summary>
         public static string CurrentLanguage

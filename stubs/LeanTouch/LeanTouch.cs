@@ -30,6 +30,14 @@ namespace Lean.Touch
         static Vector2 position;
         static LeanFinger finger;
 
+        internal static void Reset()
+        {
+            Fingers.Clear();
+            OnFingerDown = OnFingerSet = OnFingerUp = OnFingerTap = null;
+            held = pressed = ignoring = false;
+            finger = null;
+        }
+
         /// <summary>Host API: a finger touches the screen here.</summary>
         public static void SimulateDown(Vector2 screen)
         {

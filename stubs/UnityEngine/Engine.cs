@@ -198,6 +198,9 @@ namespace UnityEngine
             Time.unscaledTime = 0;
             Time.frameCount = 0;
             DG.Tweening.DOTween.KillAll();
+            Lean.Touch.LeanTouch.Reset();
+            I2.Loc.LocalizationManager.Reset();
+            EasyMobile.RuntimeManager.Reset();
         }
     }
 }
