@@ -67,7 +67,7 @@ public static class GameData
         }
     }
 
-    static void BuildCards(Transform root)
+    public static void BuildCards(Transform root)
     {
         CardsConfig cards = SceneKit.Make<CardsConfig>("CardsConfig", root);
         cards.logSuits = new List<Sprite>();
@@ -93,6 +93,8 @@ public static class GameData
         }
 
         cards.assetsInfo = new List<CardsConfig.AssetsInfo>();
+        // A sprite of its own for a working building, so the printout can tell it.
+        Sprite active = UnityEngine.Sprite.Create(SceneKit.Blank.texture, SceneKit.Blank.rect, SceneKit.Blank.pivot, 1);
         for (int i = 0; i < Card.cardsNumber; i++)
         {
             string type = ((Card.Type)i).ToString();
@@ -102,7 +104,7 @@ public static class GameData
                 "_description", (LocalizedString)("Cards/" + type + "_Description"),
                 "_face", SceneKit.Blank,
                 "_ruleLogSymbol", SceneKit.Blank,
-                "_buildingActive", SceneKit.Blank,
+                "_buildingActive", active,
                 "_buildingInactive", SceneKit.Blank,
                 "_environmentAbove", SceneKit.Blank,
                 "_environmentUnder", SceneKit.Blank,

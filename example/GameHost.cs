@@ -174,7 +174,7 @@ public class GameHost
         Engine.Step(Frame);
     }
 
-    /// <summary>What is on screen: the active panels, texts, buttons, the hand and the table log.</summary>
+    /// <summary>What is on screen: the active panels, texts, buttons, the hand, the table log and the buildings.</summary>
     public static string Screen()
     {
         var s = new StringBuilder();
@@ -187,7 +187,23 @@ public class GameHost
         Line(s, "hand", Hand().Select((c, i) => (i + 1) + ":" + c.card.type + (c.IsLocked ? " (locked)" : "")));
         Line(s, "choose", UnityEngine.Object.FindObjectsOfType<CardSelectable>().Where(c => c.Card != null).Select(c => c.Card.type.ToString()));
         Line(s, "log", UnityEngine.Object.FindObjectsOfType<LogEntryController>().Select(l => l.CardType + (l.isLeftSided ? "(left)" : "(right)") + (l.scoreLabel != null ? "=" + l.scoreLabel.text : "")));
+        foreach (var place in UnityEngine.Object.FindObjectsOfType<Building>().Where(b => b.IsBuilt).GroupBy(b => b.transform.parent.name))
+        {
+            Line(s, "buildings " + place.Key, place.Select(Shown));
+        }
         return s.ToString();
+    }
+
+    /// <summary>A building with what shows on it: its working sprite, its lit suit, a relic.</summary>
+    static string Shown(Building b)
+    {
+        string marks = string.Join(",", new[]
+        {
+            b.Gfx.sprite == CardsConfig.instance.GetAssetsInfo(b.CardType).BuildingActive ? "working" : null,
+            b.Suit.GetComponentsInChildren<Transform>().Any(t => t.name.StartsWith("BuildingSuitVfx")) ? "suit-lit" : null,
+            b.IsRelic ? "relic" : null,
+        }.Where(m => m != null));
+        return b.CardType + (marks.Length > 0 ? "(" + marks + ")" : "");
     }
 
     static void Line(StringBuilder s, string title, IEnumerable<string> items)
