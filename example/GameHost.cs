@@ -25,10 +25,10 @@ public class GameHost
         Scenes.Register();
     }
 
-    /// <summary>The bootstrap scene, whose SceneLoader loads the gameplay scene.</summary>
-    public void Start()
+    /// <summary>The bootstrap scene, whose SceneLoader loads the gameplay scene (or another scene by name).</summary>
+    public void Start(string scene = Scenes.Bootstrap)
     {
-        Engine.LoadScene(Scenes.Bootstrap);
+        Engine.LoadScene(scene);
         Engine.Run(1);
     }
 

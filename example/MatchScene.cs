@@ -82,30 +82,37 @@ public static class MatchScene
         {
             CountryController country = SceneKit.Make<CountryController>("Country" + c, map);
             At(country, 960 + c * map.ContentWidth, 640);
-            country.Buildings = new Building[8];
-            for (int i = 0; i < country.Buildings.Length; i++)
-            {
-                Building slot = At(SceneKit.Make<Building>("Country" + c + "Slot" + (i + 1), country), -480 + i % 4 * 320, i < 4 ? -140 : 140);
-                BoxCollider ground = slot.gameObject.AddComponent<BoxCollider>();
-                ground.size = new Vector3(240, 240, 10);
-                slot.Collider = ground;
-                slot.Gfx = SceneKit.Sprite("Gfx", slot);
-                slot.Suit = SceneKit.Make<BuildingSuit>("Suit", slot);
-                slot.Suit.Gfx = SceneKit.Sprite("SuitGfx", slot.Suit);
-                At(slot.Suit, 0, -100);
-                slot.Suit.HiddenCol = new Color(1, 1, 1, 0);
-                slot.Suit.DefaultCol = Color.white;
-                slot.Suit.EnteringTime = 0.3f;
-                slot.Suit.EnteringDelay = 2.5f;
-                slot.Suit.HidingTime = 0.5f;
-                slot.tooltipPosition = At(SceneKit.Obj("Tooltip", slot), 0, 160).transform;
-                slot.VfxSpawnPrefab = spawnVfx;
-                slot.VfxDemolishPrefab = demolishVfx;
-                country.Buildings[i] = slot;
-            }
+            country.Buildings = Slots(country, spawnVfx, demolishVfx);
             map.Countries[c] = country;
         }
         return map;
+    }
+
+    /// <summary>A country's 8 building slots on the 4x2 grid around parent, with their suits and effects.</summary>
+    public static Building[] Slots(Component parent, GameObject spawnVfx, GameObject demolishVfx)
+    {
+        Building[] slots = new Building[8];
+        for (int i = 0; i < slots.Length; i++)
+        {
+            Building slot = At(SceneKit.Make<Building>(parent.name + "Slot" + (i + 1), parent), -480 + i % 4 * 320, i < 4 ? -140 : 140);
+            BoxCollider ground = slot.gameObject.AddComponent<BoxCollider>();
+            ground.size = new Vector3(240, 240, 10);
+            slot.Collider = ground;
+            slot.Gfx = SceneKit.Sprite("Gfx", slot);
+            slot.Suit = SceneKit.Make<BuildingSuit>("Suit", slot);
+            slot.Suit.Gfx = SceneKit.Sprite("SuitGfx", slot.Suit);
+            At(slot.Suit, 0, -100);
+            slot.Suit.HiddenCol = new Color(1, 1, 1, 0);
+            slot.Suit.DefaultCol = Color.white;
+            slot.Suit.EnteringTime = 0.3f;
+            slot.Suit.EnteringDelay = 2.5f;
+            slot.Suit.HidingTime = 0.5f;
+            slot.tooltipPosition = At(SceneKit.Obj("Tooltip", slot), 0, 160).transform;
+            slot.VfxSpawnPrefab = spawnVfx;
+            slot.VfxDemolishPrefab = demolishVfx;
+            slots[i] = slot;
+        }
+        return slots;
     }
 
     // One player: the hand with its fan, planes and drop zone, the relic/discard selector and the relic preview.

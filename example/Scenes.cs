@@ -3,18 +3,20 @@ using Lean.Touch;
 using UnityEngine;
 
 /// <summary>
-/// The two scenes of the game, built in code in their plainest working form: the bootstrap scene (SceneLoader) and
-/// "GameplayScene" with the menus, the match and the game's data.
+/// The scenes of the game, built in code in their plainest working form: the bootstrap scene (SceneLoader) and
+/// "GameplayScene" with the menus, the match and the game's data; and the dev sandbox of the buildings ("Sandbox").
 /// </summary>
 public static class Scenes
 {
     public const string Bootstrap = "Bootstrap";
     public const string Gameplay = "GameplayScene";
+    public const string Sandbox = "Sandbox";
 
     public static void Register()
     {
         Engine.Scenes[Bootstrap] = BuildBootstrap;
         Engine.Scenes[Gameplay] = BuildGameplay;
+        Engine.Scenes[Sandbox] = BuildSandbox;
     }
 
     static void BuildBootstrap()
@@ -35,5 +37,23 @@ public static class Scenes
         GameData.Build(root, camera);
         GameplayController gameplay = MatchScene.Build(root, camera);
         MenuScene.Build(root, camera, gameplay);
+    }
+
+    /// <summary>SandboxTesting with a country's slots and a button for each of its spawn and demolish.</summary>
+    static void BuildSandbox()
+    {
+        Camera camera = SceneKit.Make<Camera>("Main Camera", null);
+        camera.transform.position = new Vector3(0, 0, -1000);
+        Transform root = SceneKit.Obj("Scene", (Transform)null).transform;
+        CamerasManager cameras = SceneKit.Make<CamerasManager>("Cameras", root);
+        cameras.cameraCards = cameras.cameraBoard = camera;
+        GameData.BuildCards(root);
+
+        SandboxTesting sandbox = SceneKit.Make<SandboxTesting>("Sandbox", root);
+        sandbox.transform.localPosition = new Vector3(960, 640, 0);
+        sandbox.Buildings = MatchScene.Slots(sandbox, GameData.BuildingVfxSpawnPrefab(), GameData.BuildingVfxDemolishPrefab());
+        sandbox.dustVfxPrefab = SceneKit.Prefab("DustVfx", typeof(ParticleSystem));
+        SceneKit.Button("SpawnBuildings", sandbox, sandbox, "SpawnBuildings");
+        SceneKit.Button("DemolishBuildings", sandbox, sandbox, "DemolishBuildings");
     }
 }
