@@ -928,11 +928,9 @@ public class GameplayController : MonoBehaviour
 
         TutorialDetermine();
 
-        // The active player's table is read with true and the other's with false. Its starting
-        // call of the turn passes false for both.
         scoring.Calculate(
-            PlayerMain.GetTableWithRelicsCopy(control.PlayerActiveId == playerMainId),
-            Opponent.GetTableWithRelicsCopy(control.PlayerActiveId != playerMainId));
+            PlayerMain.GetTableWithRelicsCopy(false),
+            Opponent.GetTableWithRelicsCopy(false));
 
         for (int i = 0; i < PlayersNumber; ++i)
         {

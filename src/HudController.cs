@@ -57,8 +57,7 @@ public class HudController : MonoBehaviour {
         for (int i = 0; i < 2; ++i)
         {
             SetupInfo(i);
-            // Only the active player's side is flagged in the clean refresh.
-            Info[i].TableInfo.RefreshClean(gameplay.PlayerByMapSide(i), playerActiveId == i);
+            Info[i].TableInfo.RefreshClean(gameplay.PlayerByMapSide(i), false);
             Info[i].Score.SetScore(gameplay.PlayerByMapSide(i).ScoreCurrent, false, false);
         }
     }
