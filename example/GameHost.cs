@@ -39,6 +39,12 @@ public class GameHost
     /// <summary>Carries out one command line; false when the program should end.</summary>
     public bool Execute(string line)
     {
+        if (held)
+        {
+            held = false;
+            LeanTouch.SimulateUp();
+            Engine.Step(Frame);
+        }
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
         switch (words[0].ToLowerInvariant())
@@ -56,9 +62,12 @@ public class GameHost
                 Touch(Point(arg), 0.1f);
                 break;
             case "hold":
+                // The finger stays down, so the printout shows what a held finger shows; the next command lifts it.
                 int split = arg.LastIndexOf(' ');
-                Touch(Point(arg.Substring(0, split)), Number(arg.Substring(split + 1)));
-                break;
+                LeanTouch.SimulateDown(Point(arg.Substring(0, split)));
+                Engine.Run(Number(arg.Substring(split + 1)), Frame);
+                held = true;
+                return !Application.QuitRequested;
             case "swipe":
                 Vector2 start = new Vector2(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f);
                 Move(start, start + new Vector2(Number(arg), 0));
@@ -83,6 +92,8 @@ public class GameHost
         Engine.Run(0.2f, Frame);
         return !Application.QuitRequested;
     }
+
+    bool held;
 
     static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
 
@@ -174,7 +185,10 @@ public class GameHost
         Engine.Step(Frame);
     }
 
-    /// <summary>What is on screen: the active panels, texts, buttons, the hand, the table log and the buildings.</summary>
+    /// <summary>
+    /// What is on screen: the active panels, texts, buttons, the hand (whose, face down or up), the cards to choose,
+    /// the table log, the country in view and the buildings.
+    /// </summary>
     public static string Screen()
     {
         var s = new StringBuilder();
@@ -183,9 +197,17 @@ public class GameHost
         Line(s, "texts", UnityEngine.Object.FindObjectsOfType<TextMeshProUGUI>()
             .Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.name + "=\"" + t.text + "\""));
         Line(s, "buttons", UnityEngine.Object.FindObjectsOfType<Button>()
-            .Select(b => "[" + b.name + (b.interactable ? "" : " (disabled)") + "]"));
-        Line(s, "hand", Hand().Select((c, i) => (i + 1) + ":" + c.card.type + (c.IsLocked ? " (locked)" : "")));
-        Line(s, "choose", UnityEngine.Object.FindObjectsOfType<CardSelectable>().Where(c => c.Card != null).Select(c => c.Card.type.ToString()));
+            .Select(b => "[" + b.name + (b.interactable && b.enabled ? "" : " (disabled)") + "]"));
+        List<CardController> hand = Hand();
+        HandController holder = hand.Select(c => c.GetComponentInParent<HandController>()).FirstOrDefault();
+        Line(s, holder == null ? "hand" : "hand of " + holder.GetComponentInParent<PlayerController>().profile.Nick + (holder.CardsAreHidden ? " (face down)" : ""),
+            hand.Select((c, i) => (i + 1) + ":" + (holder.CardsAreHidden ? "?" : c.card.type + (c.IsLocked ? " (locked)" : ""))));
+        Line(s, "choose", UnityEngine.Object.FindObjectsOfType<CardSelectable>().Where(c => c.Card != null).Select(c => c.Card.type + (c.cardLayout.IsLocked ? " (locked)" : "") + (c.transform.localScale.x > 1 ? " (zoomed)" : "")));
+        MapController map = UnityEngine.Object.FindObjectsOfType<MapController>().FirstOrDefault();
+        if (map != null)
+        {
+            s.AppendLine("map: " + map.Countries[Mathf.RoundToInt(-map.transform.position.x / map.ContentWidth)].name + " in view");
+        }
         Line(s, "log", UnityEngine.Object.FindObjectsOfType<LogEntryController>().Select(l => l.CardType + (l.isLeftSided ? "(left)" : "(right)") + (l.scoreLabel != null ? "=" + l.scoreLabel.text : "")));
         foreach (var place in UnityEngine.Object.FindObjectsOfType<Building>().Where(b => b.IsBuilt).GroupBy(b => b.transform.parent.name))
         {
