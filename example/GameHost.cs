@@ -33,7 +33,7 @@ public class GameHost
     }
 
     public static readonly string Help =
-        "commands: click NAME | type TEXT | drag CARD | tap [CARD|NAME|X Y] | hold CARD SECONDS | swipe DX | " +
+        "commands: click NAME | type TEXT | drag CARD | tap [CARD|NAME|X Y] | hold [CARD|NAME|X Y] SECONDS | swipe DX | " +
         "slider NAME VALUE | toggle NAME | wait SECONDS | show | quit";
 
     /// <summary>Carries out one command line; false when the program should end.</summary>
