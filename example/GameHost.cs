@@ -174,7 +174,10 @@ public class GameHost
         Engine.Step(Frame);
     }
 
-    /// <summary>What is on screen: the active panels, texts, buttons, the hand, the table log and the buildings.</summary>
+    /// <summary>
+    /// What is on screen: the active panels, texts, buttons, sliders, switches, flashing images, the encyclopedia
+    /// card, the hand, the table log and the buildings.
+    /// </summary>
     public static string Screen()
     {
         var s = new StringBuilder();
@@ -184,6 +187,10 @@ public class GameHost
             .Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.name + "=\"" + t.text + "\""));
         Line(s, "buttons", UnityEngine.Object.FindObjectsOfType<Button>()
             .Select(b => "[" + b.name + (b.interactable ? "" : " (disabled)") + "]"));
+        Line(s, "sliders", UnityEngine.Object.FindObjectsOfType<Slider>().Select(x => x.name + "=" + x.value.ToString("0.##", CultureInfo.InvariantCulture)));
+        Line(s, "switches", UnityEngine.Object.FindObjectsOfType<ToggleSwitch>().Select(t => t.name + "=" + (t.OnGraphic.activeSelf ? "on" : "off")));
+        Line(s, "flashing", UnityEngine.Object.FindObjectsOfType<FlashImage>().Where(f => f.Image.color.a > 0).Select(f => f.name));
+        Line(s, "card", UnityEngine.Object.FindObjectsOfType<CardPreview>().Select(p => p.CurrentPreviewCardType.ToString()));
         Line(s, "hand", Hand().Select((c, i) => (i + 1) + ":" + c.card.type + (c.IsLocked ? " (locked)" : "")));
         Line(s, "choose", UnityEngine.Object.FindObjectsOfType<CardSelectable>().Where(c => c.Card != null).Select(c => c.Card.type.ToString()));
         Line(s, "log", UnityEngine.Object.FindObjectsOfType<LogEntryController>().Select(l => l.CardType + (l.isLeftSided ? "(left)" : "(right)") + (l.scoreLabel != null ? "=" + l.scoreLabel.text : "")));

@@ -1,3 +1,4 @@
+using System.Reflection;
 using I2.Loc;
 using TMPro;
 using UnityEngine;
@@ -171,6 +172,10 @@ public static class MenuScene
         settings.musicLevel.onValueChanged.AddPersistentListener(settings, "MusicVolumeChanged");
         settings.AIMovementSwitch = Switch("AIMovesSwitch", panel, settings, "ToggleAIMovementVisibility");
         settings.TutorialSwitch = Switch("TutorialSwitch", panel, settings, "ToggleTutorial");
+        // The language shown by its name: a term translated in each language as the language's own name.
+        LanguageSource languages = Object.FindObjectOfType<LanguageSource>();
+        languages.AddTerm("UI/UI_LANGUAGE", languages.Languages.ToArray());
+        Term(SceneKit.Text("Language", panel), "UI/UI_LANGUAGE");
         Btn("LanguagePrev", panel, settings, "LanguagePrev");
         Btn("LanguageNext", panel, settings, "LanguageNext");
 
@@ -210,6 +215,7 @@ public static class MenuScene
         p.ButtonBuy = SceneKit.Button("BuyPortrait", p, p, "Buy");
         p.ButtonSelect = SceneKit.Button("SelectPortrait", p, p, "Select");
         p.lockInfo = Term(SceneKit.Text("PortraitLocked", p), "UI/UI_SHOP_LOCKED").gameObject;
+        portrait.AddComponent<ShopTileNames>();
         shop.PortraitPanelPrefab = portrait;
 
         GameObject frame = SceneKit.Prefab("FrameTile", typeof(RectTransform), typeof(InventoryFramePanel));
@@ -220,6 +226,7 @@ public static class MenuScene
         f.ButtonBuy = SceneKit.Button("BuyFrame", f, f, "Buy");
         f.ButtonSelect = SceneKit.Button("SelectFrame", f, f, "Select");
         f.lockInfo = Term(SceneKit.Text("FrameLocked", f), "UI/UI_SHOP_LOCKED").gameObject;
+        frame.AddComponent<ShopTileNames>();
         shop.FramePanelPrefab = frame;
 
         Back(panel, main);
@@ -239,6 +246,13 @@ public static class MenuScene
         progression.XpCurrentTxt = SceneKit.Text("Xp", progression);
         Listener(SceneKit.Obj("ProfileGold", panel, typeof(RectTransform), typeof(ProfileGoldDisplay)).GetComponent<ProfileGoldDisplay>(), player).Gold = SceneKit.Text("ProfileGoldText", panel);
 
+        // The texts with tags are translated as their tags alone, so the values put in show.
+        LanguageSource languages = Object.FindObjectOfType<LanguageSource>();
+        languages.AddTerm("UI/UI_PROFILE_TITLE_NEXT", "{title}", "{title}", "{title}");
+        foreach (string level in new[] { "EASY", "MEDIUM", "HARD" })
+        {
+            languages.AddTerm("UI/UI_PROFILE_STATS_" + level, "{wins} / {games}", "{wins} / {games}", "{wins} / {games}");
+        }
         TextMeshProUGUI next = Term(SceneKit.Text("TitleNext", panel), "UI/UI_PROFILE_TITLE_NEXT");
         ProfileTitleNextDisplay titleNext = Listener(next.gameObject.AddComponent<ProfileTitleNextDisplay>(), player);
         titleNext.TitleTag = "{title}";
@@ -307,5 +321,25 @@ public static class MenuScene
         layout.ruleWidthMaxNoSuit = CardAvatarLayout.RuleTextWidthMax;
         preview.CardAvatarLayout = layout;
         return preview;
+    }
+}
+
+/// <summary>
+/// On a shop tile: adds the item id to the names of its buttons and texts (BuyPortrait1, SelectFrame2...), so each
+/// item's buttons can be clicked by name.
+/// </summary>
+public class ShopTileNames : MonoBehaviour
+{
+    void Start()
+    {
+        ProfileListener tile = GetComponent<ProfileListener>();
+        ProfileItem item = (ProfileItem)tile.GetType().GetField("item", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tile);
+        foreach (Transform t in GetComponentsInChildren<Transform>(true))
+        {
+            if (t.GetComponent<Button>() != null || t.GetComponent<TextMeshProUGUI>() != null)
+            {
+                t.name += item.Id;
+            }
+        }
     }
 }
