@@ -186,8 +186,9 @@ public class GameHost
     }
 
     /// <summary>
-    /// What is on screen: the active panels, texts, buttons, the hand (whose, face down or up), the cards to choose,
-    /// the table log, the country in view and the buildings.
+    /// What is on screen: the active panels, texts, buttons, sliders, switches, flashing images, the encyclopedia
+    /// card, the hand (whose, face down or up), the cards to choose, the table log, the country in view and the
+    /// buildings.
     /// </summary>
     public static string Screen()
     {
@@ -198,6 +199,10 @@ public class GameHost
             .Where(t => t.enabled && !string.IsNullOrEmpty(t.text)).Select(t => t.name + "=\"" + t.text + "\""));
         Line(s, "buttons", UnityEngine.Object.FindObjectsOfType<Button>()
             .Select(b => "[" + b.name + (b.interactable && b.enabled ? "" : " (disabled)") + "]"));
+        Line(s, "sliders", UnityEngine.Object.FindObjectsOfType<Slider>().Select(x => x.name + "=" + x.value.ToString("0.##", CultureInfo.InvariantCulture)));
+        Line(s, "switches", UnityEngine.Object.FindObjectsOfType<ToggleSwitch>().Select(t => t.name + "=" + (t.OnGraphic.activeSelf ? "on" : "off")));
+        Line(s, "flashing", UnityEngine.Object.FindObjectsOfType<FlashImage>().Where(f => f.Image.color.a > 0).Select(f => f.name));
+        Line(s, "card", UnityEngine.Object.FindObjectsOfType<CardPreview>().Select(p => p.CurrentPreviewCardType.ToString()));
         List<CardController> hand = Hand();
         HandController holder = hand.Select(c => c.GetComponentInParent<HandController>()).FirstOrDefault();
         Line(s, holder == null ? "hand" : "hand of " + holder.GetComponentInParent<PlayerController>().profile.Nick + (holder.CardsAreHidden ? " (face down)" : ""),
