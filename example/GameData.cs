@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using System.Reflection;
 using I2.Loc;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
