@@ -224,6 +224,7 @@ public class Profile : MonoBehaviour
     public void CreateBlank(string nick)
     {
         GenerateDefaultData();
+        QuestSlotsLink();
         data.Nick = nick;
         SavePersisted();
         IsCreated = true;
