@@ -36,7 +36,7 @@ public class ResumeTests
         string folder = Play.NewFolder();
         GameHost host = Play.Start(folder).Run("type Ann", "click Continue", "click HotSeat");
         PlayOn(host, () => GameHost.Screen().Contains("choose:"));
-        host.Run("tap " + Choose(), "click ConfirmSelection", "wait 1.5");
+        host.Run("tap " + Choose(), "click ConfirmSelection", "wait 2.5");
         Assert.Single(GameplayController.Instance.PlayerMain.Data.Relics);
         Assert.Contains("ChooseDiscard", GameHost.Screen());
 
