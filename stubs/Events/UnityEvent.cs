@@ -31,7 +31,6 @@ namespace UnityEngine.Events
             persistentCalls.Add(new PersistentCall { target = target, methodName = methodName, argument = argument });
         }
 
-        public int GetPersistentEventCount() { return persistentCalls == null ? 0 : persistentCalls.Count; }
 
         protected void InvokePersistent(bool hasDynamic, object dynamicArgument, Type dynamicType)
         {

@@ -160,7 +160,6 @@ namespace Lean.Touch
         public Vector2 ScreenPosition;
         readonly List<(float age, Vector2 position)> snapshots = new List<(float, Vector2)>();
 
-        public bool Down { get { return Set && !LastSet; } }
         public bool Up { get { return !Set && LastSet; } }
         public Vector2 ScreenDelta { get { return ScreenPosition - LastScreenPosition; } }
 

@@ -34,22 +34,6 @@ namespace UnityEngine
         }
     }
 
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
-    }
-
-    public class Material : Object
-    {
-        public Shader shader;
-        public Color color = Color.white;
-        readonly Dictionary<int, float> floats = new Dictionary<int, float>();
-        public Material(Shader shader) { this.shader = shader; }
-        public void SetFloat(int nameID, float value) { floats[nameID] = value; }
-        public float GetFloat(int nameID) { return floats.TryGetValue(nameID, out float v) ? v : 0; }
-    }
-
     public static class SortingLayer
     {
         static readonly List<string> names = new List<string> { "Default" };
@@ -70,15 +54,8 @@ namespace UnityEngine
         public bool enabled = true;
         public int sortingOrder;
         public int sortingLayerID;
-        public Material sharedMaterial;
 
         public string sortingLayerName { get { return SortingLayer.IDToName(sortingLayerID); } set { sortingLayerID = SortingLayer.NameToID(value); } }
-        public Material material
-        {
-            get { return sharedMaterial ?? (sharedMaterial = new Material(null)); }
-            set { sharedMaterial = value; }
-        }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
     }
 
@@ -87,8 +64,6 @@ namespace UnityEngine
         Sprite m_Sprite;
         Vector2 m_Size;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
 
         public Sprite sprite
         {
@@ -109,7 +84,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
 
     public class Collider : Component
     {
@@ -138,7 +112,6 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         /// <summary>Every enabled box collider of an active object in the layer mask that the ray meets, nearest first.</summary>
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
@@ -170,7 +143,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public bool orthographic = true;
-        public float orthographicSize = 540;
         public float fieldOfView = 60;
 
         /// <summary>The first enabled camera of an active object tagged MainCamera, else the first enabled one.</summary>
@@ -190,18 +162,15 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position) { return new Vector3(position.x, position.y, position.z - transform.position.z); }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
     public class Canvas : Behaviour
     {
         public Camera worldCamera;
-        public RenderMode renderMode;
         public int sortingOrder;
     }
 
     public class ParticleSystem : Component
     {
-        public bool playOnAwake = true;
         [NonSerialized] bool playing;
         public bool isPlaying { get { return playing; } }
         public void Play() { playing = true; }
@@ -218,7 +187,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
         public bool GetBool(int id) { return bools.TryGetValue(id, out bool v) && v; }
         public bool GetBool(string name) { return GetBool(StringToHash(name)); }
-        public void SetTrigger(string name) { }
     }
 
     public class AudioClip : Object
@@ -235,10 +203,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1;
-        public float pitch = 1;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake;
         [NonSerialized] bool playing;
         [NonSerialized] public AudioClip LastOneShot;
 

@@ -329,7 +329,6 @@ namespace UnityEngine
             }
         }
 
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction { }

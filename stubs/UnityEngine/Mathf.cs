@@ -61,10 +61,7 @@ namespace UnityEngine
         }
 
         public static float Floor(float f) => System.MathF.Floor(f);
-        public static float Ceil(float f) => System.MathF.Ceiling(f);
         public static float Round(float f) => System.MathF.Round(f);
-        public static int FloorToInt(float f) => (int)System.MathF.Floor(f);
-        public static int CeilToInt(float f) => (int)System.MathF.Ceiling(f);
         public static int RoundToInt(float f) => (int)System.MathF.Round(f);
 
         /// <summary>1 for zero too, as Unity.</summary>
@@ -76,7 +73,6 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-        public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
 
         public static float MoveTowards(float current, float target, float maxDelta) =>
             Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
@@ -93,7 +89,6 @@ namespace UnityEngine
             return delta > 180f ? delta - 360f : delta;
         }
 
-        public static float LerpAngle(float a, float b, float t) => a + DeltaAngle(a, b) * Clamp01(t);
     }
 
     /// <summary>Seeded with InitState so that a run can be repeated; unseeded it starts from the clock.</summary>

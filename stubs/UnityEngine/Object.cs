@@ -9,7 +9,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
 
     public class Object
     {
@@ -19,9 +18,7 @@ namespace UnityEngine
         static int lastId;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
-        [NonSerialized] public HideFlags hideFlags;
 
-        public int GetInstanceID() { return instanceId; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         static bool IsNull(Object o) { return (object)o == null || o.destroyed; }
@@ -48,15 +45,6 @@ namespace UnityEngine
         }
         public static void DestroyObject(Object obj) { Destroy(obj); }
         public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null)
-            {
-                go.transform.root.gameObject.dontDestroyOnLoad = true;
-            }
-        }
 
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object

@@ -15,8 +15,6 @@ namespace UnityEngine
         public static float unscaledTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float timeScale { get; set; } = 1;
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
     }
 
     public static class Application
@@ -24,8 +22,6 @@ namespace UnityEngine
         static string dataPath = Path.Combine(Path.GetTempPath(), "cardgame-data");
 
         public static int targetFrameRate { get; set; }
-        public static bool isEditor { get { return false; } }
-        public static bool isMobilePlatform { get { return true; } }
 
         /// <summary>Where PlayerPrefs keeps its file; the host sets it (a stand-in addition).</summary>
         public static string persistentDataPath
@@ -60,7 +56,6 @@ namespace UnityEngine
         public static TextWriter Output = Console.Error;
 
         public static void Log(object message) { Output.WriteLine(message); }
-        public static void LogWarning(object message) { Output.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Output.WriteLine("Error: " + message); }
         public static void LogException(Exception exception) { Output.WriteLine("Exception: " + exception); }
         public static void Assert(bool condition)
@@ -100,7 +95,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Values[key] = value; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
