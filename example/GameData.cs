@@ -68,14 +68,6 @@ public static class GameData
     public static void BuildCards(Transform root)
     {
         CardsConfig cards = SceneKit.Make<CardsConfig>("CardsConfig", root);
-        cards.logSuits = new List<Sprite>();
-        cards.logWorkingBackground = new List<Sprite>();
-        cards.logWorkingVfx = new List<GameObject>();
-        cards.buildingSuits = new List<Sprite>();
-        cards.buildingSuitVfxPrefabs = new List<GameObject>();
-        cards.buildingConnectionPrefabs = new List<GameObject>();
-        cards.WorkingBuildingVfxPrefabs = new List<GameObject>();
-
         // One entry per Card.Suit, None (index 5) included; a suit without an effect holds null where the code checks.
         for (int i = 0; i < Card.suitsNumberTotal; i++)
         {
@@ -90,7 +82,6 @@ public static class GameData
             cards.WorkingBuildingVfxPrefabs.Add(isSuit ? WorkingBuildingVfxPrefab("WorkingBuildingVfx" + suit) : null);
         }
 
-        cards.assetsInfo = new List<CardsConfig.AssetsInfo>();
         // A sprite of its own for a working building, so the printout can tell it.
         Sprite active = UnityEngine.Sprite.Create(SceneKit.Blank.texture, SceneKit.Blank.rect, SceneKit.Blank.pivot, 1);
         for (int i = 0; i < Card.cardsNumber; i++)
@@ -251,7 +242,6 @@ public static class GameData
         });
 
         manager.Titles = SceneKit.Make<LevelsTitlesConfig>("Titles", manager);
-        manager.Titles.Levels = new List<LevelsTitlesConfig.TitleInfo>();
         int[] xp = { 0, 100, 250, 450, 700, 1000, 1400, 1900, 2500, 3200 };
         for (int level = 0; level < xp.Length; level++)
         {

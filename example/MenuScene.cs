@@ -71,9 +71,7 @@ public static class MenuScene
 
     static MenuPanel Panel(string name, Component parent)
     {
-        MenuPanel panel = SceneKit.Obj(name, parent, typeof(RectTransform), typeof(MenuPanel)).GetComponent<MenuPanel>();
-        panel.OnPanelActivate = new UnityEvent();
-        return panel;
+        return SceneKit.Obj(name, parent, typeof(RectTransform), typeof(MenuPanel)).GetComponent<MenuPanel>();
     }
 
     /// <summary>A button wired to target's method, with the click sound before it as a UI button has.</summary>
