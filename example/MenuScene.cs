@@ -2,7 +2,6 @@ using System.Reflection;
 using I2.Loc;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 /// <summary>
