@@ -17,22 +17,27 @@ public static class GameData
 
     public static void Build(Transform root, Camera camera)
     {
-        SceneKit.Make<AppController>("AppController", root);
-        BuildAudio(root);
+        BuildSettingsAndAudio(root);
         SceneKit.Make<EasyMobileInitializer>("EasyMobileInitializer", root);
         SceneKit.Make<UISoundPlayer>("UISoundPlayer", root);
 
-        GlobalConfig global = SceneKit.Make<GlobalConfig>("GlobalConfig", root);
-        global.TagPoints = "<sprite name=points>";
-        global.TagPointsSmall = "<sprite name=points_small>";
-        global.TagCoin = "<sprite name=coin>";
-        global.TagXp = "<sprite name=xp>";
-
+        GlobalConfig global = BuildGlobalConfig(root);
         BuildCards(root);
         BuildQuests(root);
         BuildAchievements(root);
         BuildProfiles(root, global);
         BuildNotifications(root);
+    }
+
+    /// <summary>The global config with the sprite tags that card and quest texts expand into (TextUtils).</summary>
+    public static GlobalConfig BuildGlobalConfig(Transform root)
+    {
+        GlobalConfig global = SceneKit.Make<GlobalConfig>("GlobalConfig", root);
+        global.TagPoints = "<sprite name=points>";
+        global.TagPointsSmall = "<sprite name=points_small>";
+        global.TagCoin = "<sprite name=coin>";
+        global.TagXp = "<sprite name=xp>";
+        return global;
     }
 
     /// <summary>Fills fields of a plain object or of a boxed struct, by name.</summary>
@@ -48,6 +53,13 @@ public static class GameData
     static AudioClip Clip(string name)
     {
         return AudioClip.Create(name, 4410, 1, 44100, false);
+    }
+
+    /// <summary>The app controller, which holds the settings, and the audio that plays at their levels.</summary>
+    public static void BuildSettingsAndAudio(Transform root)
+    {
+        SceneKit.Make<AppController>("AppController", root);
+        BuildAudio(root);
     }
 
     static void BuildAudio(Transform root)

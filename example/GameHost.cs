@@ -187,7 +187,7 @@ public class GameHost
 
     /// <summary>
     /// What is on screen: the active panels, texts, buttons, sliders, switches, flashing images, the encyclopedia
-    /// card, the hand (whose, face down or up), the cards to choose, the table log, the country in view and the
+    /// card, the hand (whose, face down or up), the cards to choose (and which is confirmed), the table log, the country in view and the
     /// buildings.
     /// </summary>
     public static string Screen()
@@ -207,7 +207,8 @@ public class GameHost
         HandController holder = hand.Select(c => c.GetComponentInParent<HandController>()).FirstOrDefault();
         Line(s, holder == null ? "hand" : "hand of " + holder.GetComponentInParent<PlayerController>().profile.Nick + (holder.CardsAreHidden ? " (face down)" : ""),
             hand.Select((c, i) => (i + 1) + ":" + (holder.CardsAreHidden ? "?" : c.card.type + (c.IsLocked ? " (locked)" : ""))));
-        Line(s, "choose", UnityEngine.Object.FindObjectsOfType<CardSelectable>().Where(c => c.Card != null).Select(c => c.Card.type + (c.cardLayout.IsLocked ? " (locked)" : "") + (c.transform.localScale.x > 1 ? " (zoomed)" : "")));
+        Line(s, "choose", UnityEngine.Object.FindObjectsOfType<CardSelectable>().Where(c => c.Card != null).Select(c => c.Card.type + (c.cardLayout.IsLocked ? " (locked)" : "") + (c.transform.localScale.x > 1 ? " (zoomed)" : "")
+            + (c.GetComponentInChildren<CardSelectionConfirmVfx>() != null ? " (confirmed)" : "")));
         MapController map = UnityEngine.Object.FindObjectsOfType<MapController>().FirstOrDefault();
         if (map != null)
         {

@@ -146,24 +146,11 @@ public static class MatchScene
         RectTransform zoomBounds = At(SceneKit.Obj("ZoomBounds", selector, typeof(RectTransform)), 960, 540).GetComponent<RectTransform>();
         zoomBounds.sizeDelta = new Vector2(1920, 1080);
         PanelScroller panel = Scroller(SceneKit.Obj("Panel", selector));
-        GameObject relicVfx = SceneKit.Prefab("RelicSelectionVfx", typeof(SpriteRenderer));
-        GameObject discardVfx = SceneKit.Prefab("DiscardSelectionVfx", typeof(SpriteRenderer));
-        GameObject relicConfirmVfx = ConfirmVfx("RelicConfirmVfx");
-        GameObject discardConfirmVfx = ConfirmVfx("DiscardConfirmVfx");
         selector.slots = new System.Collections.Generic.List<CardSelectable>();
         for (int i = 0; i < 5; i++)
         {
-            GameObject slot = At(SceneKit.Obj("Slot" + (i + 1), panel, typeof(SpriteRenderer), typeof(BoxCollider)), 560 + i * 200, 540);
-            slot.layer = CardsLayer;
-            slot.GetComponent<BoxCollider>().size = new Vector3(140, 200, 10);
-            CardSelectable selectable = slot.AddComponent<CardSelectable>();
-            selectable.cardLayout = CardFace(slot, false);
-            selectable.RelicSelectionVfxPrefab = relicVfx;
-            selectable.DiscardSelectionVfxPrefab = discardVfx;
-            selectable.RelicSelectionConfirmVfxPrefab = relicConfirmVfx;
-            selectable.DiscardSelectionConfirmVfxPrefab = discardConfirmVfx;
-            slot.AddComponent<CardZoom>().ZoomBounds = zoomBounds;
-            slot.SetActive(false);
+            CardSelectable selectable = SelectorSlot("Slot" + (i + 1), panel, 560 + i * 200, 540);
+            selectable.gameObject.AddComponent<CardZoom>().ZoomBounds = zoomBounds;
             selector.slots.Add(selectable);
         }
         // Inactive until the first ShowRelic: its Awake then finds the slots SetCards has just switched on, and a
@@ -176,6 +163,22 @@ public static class MatchScene
         player.relicPreview.CardLayout = CardFace(preview, false);
         preview.SetActive(false);
         return prefab;
+    }
+
+    /// <summary>A card to choose (CardSelectable) with its selection and confirm effects; hidden until Activate.</summary>
+    public static CardSelectable SelectorSlot(string name, Component parent, float x, float y)
+    {
+        GameObject slot = At(SceneKit.Obj(name, parent, typeof(SpriteRenderer), typeof(BoxCollider)), x, y);
+        slot.layer = CardsLayer;
+        slot.GetComponent<BoxCollider>().size = new Vector3(140, 200, 10);
+        CardSelectable selectable = slot.AddComponent<CardSelectable>();
+        selectable.cardLayout = CardFace(slot, false);
+        selectable.RelicSelectionVfxPrefab = SceneKit.Prefab("RelicSelectionVfx", typeof(SpriteRenderer));
+        selectable.DiscardSelectionVfxPrefab = SceneKit.Prefab("DiscardSelectionVfx", typeof(SpriteRenderer));
+        selectable.RelicSelectionConfirmVfxPrefab = ConfirmVfx("RelicConfirmVfx");
+        selectable.DiscardSelectionConfirmVfxPrefab = ConfirmVfx("DiscardConfirmVfx");
+        slot.SetActive(false);
+        return selectable;
     }
 
     // A hand card: the controller on the root; face, collider and layout on the "Avatar" child.

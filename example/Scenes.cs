@@ -39,7 +39,10 @@ public static class Scenes
         MenuScene.Build(root, camera, gameplay);
     }
 
-    /// <summary>SandboxTesting with a country's slots and a button for each of its spawn and demolish.</summary>
+    /// <summary>
+    /// SandboxTesting with a country's slots and a button for each of its spawn and demolish; and a card to choose
+    /// with a button that confirms it as a relic, with the app's settings and audio that the confirm plays through.
+    /// </summary>
     static void BuildSandbox()
     {
         Camera camera = SceneKit.Make<Camera>("Main Camera", null);
@@ -47,6 +50,8 @@ public static class Scenes
         Transform root = SceneKit.Obj("Scene", (Transform)null).transform;
         CamerasManager cameras = SceneKit.Make<CamerasManager>("Cameras", root);
         cameras.cameraCards = cameras.cameraBoard = camera;
+        GameData.BuildSettingsAndAudio(root);
+        GameData.BuildGlobalConfig(root);
         GameData.BuildCards(root);
 
         SandboxTesting sandbox = SceneKit.Make<SandboxTesting>("Sandbox", root);
@@ -55,5 +60,8 @@ public static class Scenes
         sandbox.dustVfxPrefab = SceneKit.Prefab("DustVfx", typeof(ParticleSystem));
         SceneKit.Button("SpawnBuildings", sandbox, sandbox, "SpawnBuildings");
         SceneKit.Button("DemolishBuildings", sandbox, sandbox, "DemolishBuildings");
+        sandbox.CardSel = MatchScene.SelectorSlot("Card", sandbox, 0, -300);
+        sandbox.CardSel.Activate(new Card(Card.Type.BloodTearSpring));
+        SceneKit.Button("SelectCard", sandbox, sandbox, "SelectCard");
     }
 }

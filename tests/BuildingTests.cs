@@ -155,7 +155,7 @@ public class BuildingTests
     }
 
     [Fact]
-    public void TheSandboxSpawnsAndDemolishesItsBuildings()
+    public void TheSandboxSpawnsAndDemolishesItsBuildingsAndConfirmsItsCard()
     {
         GameHost host = new GameHost(1, Play.NewFolder());
         host.Start(Scenes.Sandbox);
@@ -167,5 +167,11 @@ public class BuildingTests
         Assert.InRange(Shown("Sandbox").Length, 1, 7);
         host.Run("wait 2");
         Assert.Empty(Shown("Sandbox"));
+
+        Assert.Contains("choose: BloodTearSpring\n", GameHost.Screen());
+        host.Run("click SelectCard");
+        Assert.Contains("choose: BloodTearSpring (confirmed)", GameHost.Screen());
+        host.Run("wait 2");
+        Assert.DoesNotContain("choose:", GameHost.Screen());
     }
 }
