@@ -187,8 +187,8 @@ public class GameHost
 
     /// <summary>
     /// What is on screen: the active panels, texts, buttons, sliders, switches, flashing images, the encyclopedia
-    /// card, the hand (whose, face down or up), the cards to choose (and which is confirmed), the table log, the country in view and the
-    /// buildings.
+    /// card, the hand (whose, face down or up), the cards to choose (and which is confirmed), the table log, the
+    /// country in view and the buildings.
     /// </summary>
     public static string Screen()
     {

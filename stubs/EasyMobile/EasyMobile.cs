@@ -30,9 +30,10 @@ namespace EasyMobile
 
         public static void UnlockAchievement(string achievementName, Action<bool> callback = null)
         {
-            if (!UnlockedAchievements.Contains(achievementName))
+            IReadOnlyList<string> unlocked = UnlockedAchievements;
+            if (!unlocked.Contains(achievementName))
             {
-                PlayerPrefs.SetString(Key, string.Join("\n", UnlockedAchievements.Append(achievementName)));
+                PlayerPrefs.SetString(Key, string.Join("\n", unlocked.Append(achievementName)));
                 PlayerPrefs.Save();
             }
             callback?.Invoke(true);
