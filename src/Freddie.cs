@@ -162,8 +162,8 @@ public class Freddie
     }
 
     /// <summary>
-    /// For each of Freddie's cards, simulates it as the opponent's reply, then scores the
-    /// opponent's best response; results are indexed by hand position.
+    /// For each of Freddie's cards, simulates it played, then sums the scores of every reply from
+    /// the opponent's hand and every continuation; results are indexed by hand position.
     /// </summary>
     private int FindCardIdAsFirst(List<Card> freddieHand, List<Card> freddieTable, List<Card> opponentHand, List<Card> opponentTable)
     {
@@ -180,9 +180,20 @@ public class Freddie
             freddieHandSim.Remove(card);
             freddieTableSim.Add(card);
 
-            // The roles are swapped: the simulated hand and table are passed in the opponent's
-            // slots.
-            results[i] = FindCardIdAsSecond(freddieHand, freddieTable, freddieHandSim, freddieTableSim);
+            // The opponent answers with each of its cards, then the hands are passed, as in PlayR.
+            for (int j = 0; j < opponentHand.Count; j++)
+            {
+                var opponentHandSim = new List<Card>(opponentHand);
+                var opponentTableSim = new List<Card>(opponentTable);
+
+                var opCard = opponentHandSim[j];
+
+                opponentHandSim.Remove(opCard);
+                opponentTableSim.Add(opCard);
+
+                var total = 0;
+                results[i] += PlayR(out total, opponentHandSim, freddieTableSim, freddieHandSim, opponentTableSim);
+            }
 
         }
         return GetMaxValueId(results);

@@ -143,11 +143,14 @@ public class ScoringTests
     }
 
     [Fact]
-    public void FreddieAnswersWithTheCardThatWins()
+    public void FreddiePlaysTheCardThatWinsAnsweringOrMovingFirst()
     {
         // The hands pass after this turn: Freddie gets King's Nest and the opponent the card he keeps.
         // Vestibule then scores 3 against 0; Ancient Divide has no Stronghold and scores 0 against 0.
         Assert.Equal(1, new Freddie().FindCardId(T(C.AncientDivide, C.Vestibule), T(), T(C.KingsNest), T()));
+        // Moving first, every reply counts: after Old Man's Pass, the reply Vestibule passes him Ancient Divide,
+        // whose Stronghold majority wins 7 to 0; after Gods Baths no reply lets him win.
+        Assert.Equal(1, new Freddie().FindCardId(T(C.GodsBaths, C.OldMansPass), T(), T(C.Vestibule, C.AncientDivide), T()));
     }
 
     [Fact]
