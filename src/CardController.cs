@@ -359,6 +359,11 @@ public class CardController : MonoBehaviour
         {
             swipingFinger = null;
         }
+        else
+        {
+            // Another finger's release leaves the held card where it is.
+            return;
+        }
 
         if (IsLocked) return;
 
@@ -574,7 +579,7 @@ public class CardController : MonoBehaviour
 
         if (LeanTouch.GetCamera(ref Camera) == true)
         {
-            var delta = LeanGesture.GetScreenDelta();
+            var delta = finger.ScreenDelta;
             var sp = positionDest;
 
             var sp2 = (Vector3)Camera.WorldToScreenPoint(sp);

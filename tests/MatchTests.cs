@@ -209,6 +209,11 @@ public class MatchTests
     public void DuringAMatchTheTooltipDetailsZoomAndSwipeShowWhileTheyAreAskedFor()
     {
         GameHost host = Menu().Run("click Settings", "toggle AIMovesSwitch", "click Back", "click QuickPlay", "click TutorialReject", "click Easy", "wait 7");
+
+        // A held card stays held when a second finger lifts elsewhere.
+        host.Run("hold " + GameHost.Hand()[0].card.type + " 0.5");
+        GameplayController.OnFingerUpGameplay(new Lean.Touch.LeanFinger());
+        Assert.Equal(CardController.State.picked, GameHost.Hand()[0].state);
         host.Run("drag 1", "wait 1", "click Confirm", "wait 3");
 
         // The scoring tooltip: no round scores yet; any finger lift in the turn closes it.
