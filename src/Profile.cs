@@ -388,8 +388,8 @@ public class Profile : MonoBehaviour
     }
 
     /// <summary>
-    /// Defaults are generated first so that any field a save lacks still has a value. Quest
-    /// callbacks are then linked to whatever data was loaded.
+    /// Defaults are generated first and kept when no save reads; a save that reads replaces them
+    /// whole. Quest callbacks are then linked to whatever data was loaded.
     /// </summary>
     private void Awake()
     {
@@ -490,8 +490,11 @@ public class Profile : MonoBehaviour
     private void LoadPersisted()
     {
         // Profiles that are not persisted count as created. Persisted ones count as created only
-        // when a save exists and reads.
-        IsCreated = isPersisted ? GameSaveManager.Read(out data, "__SavedProfiles", GenerateSaveName()) : true;
+        // when a save exists and reads; otherwise the generated defaults stay.
+        ProfileData loaded = null;
+        IsCreated = isPersisted ? GameSaveManager.Read(out loaded, "__SavedProfiles", GenerateSaveName()) : true;
+        if (isPersisted && IsCreated)
+            data = loaded;
     }
 
     private void SavePersisted()

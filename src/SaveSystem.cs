@@ -174,12 +174,20 @@ public class GameSaveManager
         // Read the file and serialize it into our file's data structure.
         XmlSerializer serializer = new XmlSerializer(typeof(T));
         XmlReaderSettings readerSettings = new XmlReaderSettings();
-        // A DOCTYPE in the stored data makes the reader throw an XmlException.
+        // A DOCTYPE in the stored data makes the reader throw an XmlException, which fails the read.
         readerSettings.DtdProcessing = DtdProcessing.Prohibit;
         readerSettings.XmlResolver = null;
         using (XmlReader reader = XmlReader.Create(new StringReader(xmlData), readerSettings))
         {
-            fileData = (T)serializer.Deserialize(reader);
+            try
+            {
+                fileData = (T)serializer.Deserialize(reader);
+            }
+            catch (InvalidOperationException)
+            {
+                // Deserialize wraps the parser's errors; empty or malformed data fails the read.
+                return false;
+            }
         }
 
         // If no data was contained in the file, or we couldn't serialize due to a file format error, return back fail.

@@ -33,5 +33,9 @@ public class SaveTests
         Assert.Equal(Card.Type.KingsNest, back.player[1].Relics[0].type);
         Assert.Equal(4, back.countries[0].Buildings[0].SlotId);
         Assert.True(back.countries[0].Buildings[0].IsRelic);
+
+        // Data that is empty fails the read; it throws nothing.
+        PlayerPrefs.SetString("a_auto", string.Empty);
+        Assert.False(GameSaveManager.Read(out back, "__Saved", "a_auto"));
     }
 }

@@ -13,6 +13,9 @@ public class StartTests
         Assert.True(AudioManager.Instance.Music.isPlaying);
         Assert.True(EasyMobile.RuntimeManager.IsInitialized());
         Assert.Contains("panels: ProfileCreator", GameHost.Screen());
+        // With no save, the profile keeps its defaults until it is created: its starting portrait is owned.
+        ProfileItem portrait = ProfilesManager.Instance.Portraits.Items.Find(p => p.StatusDefault == ProfileItemStatus.Owned);
+        Assert.Equal(ProfileItemStatus.Owned, ProfilesManager.Instance.ActivePlayerProfile.PortraitStatus(portrait));
     }
 
     [Fact]
