@@ -290,6 +290,8 @@ public static class MenuScene
         info.DescriptionContent.SetActive(false);
         info.CardFlash = Flash("CardFlash", panel);
         info.CardPreview = MakeCardPreview(panel);
+        // The preview hides itself at Awake; the panel shows it once the card is set.
+        panel.OnPanelActivate.AddPersistentListener(info.CardPreview, "Activate");
 
         Btn("CardPrev", panel, info, "CardPrev");
         Btn("CardNext", panel, info, "CardNext");

@@ -33,7 +33,7 @@ public class CardPreview : MonoBehaviour {
 		CardAvatarLayout.Setup(new Card(CurrentPreviewCardType), 0);
 	}
 
-	void OnAwake() {
+	void Awake() {
 		gameObject.SetActive(false);
 	}
 }
