@@ -30,14 +30,15 @@ public class BuildingVfxSpawn : MonoBehaviour
     public void Setup(Sprite gfx, int sortingOrder)
     {
         BuildingSprite.sprite = gfx;
-        // The building sprite is raised here and again by the loop below if it is a child
+        // The building sprite is raised here, so the loop below skips it if it is a child
         // renderer.
         BuildingSprite.sortingOrder += sortingOrder;
 
         Renderer[] rnds = GetComponentsInChildren<Renderer>();
         foreach (Renderer r in rnds)
         {
-            r.sortingOrder += sortingOrder;
+            if (r != BuildingSprite)
+                r.sortingOrder += sortingOrder;
         }
     }
 

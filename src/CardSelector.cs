@@ -86,7 +86,7 @@ public class CardSelector : MonoBehaviour
                 slots[i].SetLocked(false);
             }
         }
-        // Relic mode drops any prior pick here; discard mode keeps cardSelected as it was.
+        // Drops any prior pick, as ShowDiscard does.
         cardSelected = null;
 
         ConfirmButton.SetActive(false);
@@ -120,6 +120,8 @@ public class CardSelector : MonoBehaviour
                 slots[i].SetLocked(false);
             }
         }
+        cardSelected = null;
+        ConfirmButton.SetActive(false);
         ModeSet(Mode.DiscardSelection);
         gameObject.SetActive(true);
     }

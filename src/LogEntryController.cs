@@ -105,8 +105,8 @@ public class LogEntryController : MonoBehaviour {
         isVisible = true;
     }
     public void AnimateHide (float delay = 0) {
-        // Moves to the offset value itself, not resting X plus the offset as in Init.
-        suit.gameObject.transform.DOLocalMoveX (EnteringPositionOffestX, EnteringTime)
+        // Back to the hidden X that Init set, resting X plus the offset.
+        suit.gameObject.transform.DOLocalMoveX (localHiddenPositionX, EnteringTime)
             .SetEase (EnteringEase).SetDelay (delay);
         isVisible = false;
 
@@ -120,7 +120,7 @@ public class LogEntryController : MonoBehaviour {
     {
         if (isVisible) {
 
-            suit.gameObject.transform.DOLocalMoveX (PokeOffsetX, PokeTime)
+            suit.gameObject.transform.DOLocalMoveX (localVisiblePositionX + PokeOffsetX, PokeTime)
                 .SetEase (PokeEase).From ();
         }
     }

@@ -33,6 +33,8 @@ public abstract class ProfileListener : MonoBehaviour
 
 	protected virtual void Awake()
 	{
+		// A profile set before Awake is already registered; this keeps it to one subscription.
+		Unregister();
 		Register();
 	}
 

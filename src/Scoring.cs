@@ -133,11 +133,12 @@ public class Scoring
     // One building of each type of building.
     private static List<Building> FindLinkedBuildingsToTheMazeOfTheDamned(List<Building> existingBuildings)
     {
-        // List.Find returns null when no building of a suit exists, so the list always has four
+        // List.Find returns null when no building of a suit exists, so the list always has five
         // entries and some may be null.
         List<Building> buildings = new List<Building>()
         {
             existingBuildings.Find(x => x.Suit.Suit == Card.Suit.Palace),
+            existingBuildings.Find(x => x.Suit.Suit == Card.Suit.Garden),
             existingBuildings.Find(x => x.Suit.Suit == Card.Suit.Stronghold),
             existingBuildings.Find(x => x.Suit.Suit == Card.Suit.Temple),
             existingBuildings.Find(x => x.Suit.Suit == Card.Suit.Library)
