@@ -512,7 +512,7 @@ public class GameplayController : MonoBehaviour
             case GameplayState.GameExit:
                 // The game has ended, so the autosave is removed and a later restore will not
                 // resume a finished match.
-                GameSaveManager.Delete("__Saved", "a_auto");
+                GameSaveManager.Delete(GlobalConfig.SAVED_GAMES_LOCATION, GlobalConfig.AUTOSAVE_FILE_PREFIX + GlobalConfig.AUTOSAVE_FILE_NAME);
                 GameExit();
                 // Returns without starting ActionProcess, which ends the loop.
                 return;
@@ -902,7 +902,7 @@ public class GameplayController : MonoBehaviour
     private void GameSave()
     {
         GameplaySaveData playerInfo = GenerateSaveData();
-        GameSaveManager.Write(playerInfo, "__Saved", "a_auto", 1);
+        GameSaveManager.Write(playerInfo, GlobalConfig.SAVED_GAMES_LOCATION, GlobalConfig.AUTOSAVE_FILE_PREFIX + GlobalConfig.AUTOSAVE_FILE_NAME, GlobalConfig.AUTOSAVE_FILE_VERSION);
     }
 
     private void GameLoad()
@@ -913,7 +913,7 @@ public class GameplayController : MonoBehaviour
         map.ResetToDefault();
 
         GameplaySaveData load;
-        GameSaveManager.Read(out load, "__Saved", "a_auto");
+        GameSaveManager.Read(out load, GlobalConfig.SAVED_GAMES_LOCATION, GlobalConfig.AUTOSAVE_FILE_PREFIX + GlobalConfig.AUTOSAVE_FILE_NAME);
 
         deck = load.deck;
         control = load.control;

@@ -492,7 +492,7 @@ public class Profile : MonoBehaviour
         // Profiles that are not persisted count as created. Persisted ones count as created only
         // when a save exists and reads; otherwise the generated defaults stay.
         ProfileData loaded = null;
-        IsCreated = isPersisted ? GameSaveManager.Read(out loaded, "__SavedProfiles", GenerateSaveName()) : true;
+        IsCreated = isPersisted ? GameSaveManager.Read(out loaded, GlobalConfig.PROFILES_LOCATION, GenerateSaveName()) : true;
         if (isPersisted && IsCreated)
             data = loaded;
     }
@@ -501,13 +501,13 @@ public class Profile : MonoBehaviour
     {
         if (isPersisted)
         {
-            GameSaveManager.Write(data, "__SavedProfiles", GenerateSaveName(), 1);
+            GameSaveManager.Write(data, GlobalConfig.PROFILES_LOCATION, GenerateSaveName(), GlobalConfig.PROFILE_FILE_VERSION);
         }
     }
 
     private string GenerateSaveName()
     {
         // Save key per profile id, so ids must be unique across persisted profiles.
-        return "p_" + id;
+        return GlobalConfig.SAVED_PROFILE_FILE_PREFIX + id;
     }
 }
