@@ -232,7 +232,7 @@ public class AchievementTester
         {
             bool IsThereQuartet = false;
             // Casts 0 to 4 to Card.Suit, so the suits must sit at those values.
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < Card.suitsNumber; i++)
             {
                 if (CountSuits(table, (Card.Suit)i) == 3)
                 {
@@ -250,7 +250,7 @@ public class AchievementTester
         if (IsCardThere(table, Card.Type.RoofOfTheWorld))
         {
             int QuartetCount = 0;
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < Card.suitsNumber; i++)
             {
                 if (CountSuits(table, (Card.Suit)i) == 3) QuartetCount++;
 

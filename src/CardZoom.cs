@@ -11,7 +11,7 @@ using UnityEngine.Events;
 public class CardZoom : MonoBehaviour
 {
 	[Tooltip("This stores the layers we want the raycast to hit (make sure this GameObject's layer is included!")]
-	public LayerMask LayerMask = -5;
+	public LayerMask LayerMask = Physics.DefaultRaycastLayers;
 
 	[Tooltip("safe zoom area rect (zoomed card will stay inside this rect). Don't rotate")]
 	public RectTransform ZoomBounds;

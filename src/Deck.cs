@@ -10,7 +10,7 @@ public class Deck
         Cards.Clear();
         // Builds one card for each of the enum values 0 to 17, assuming Card.Type has at least 18
         // members in that order.
-        for (int i = 0; i < 18; i++)
+        for (int i = 0; i < Card.cardsNumber; i++)
         {
             Cards.Add(new Card((Card.Type)i));
         }

@@ -71,7 +71,7 @@ public class Freddie
         if (round >= 1 && HasCard(freddieTable, Card.Type.MazeOfTheDamned))
         {
             var suitsNumber = getSuitsNumber(allCards);
-            if (suitsNumber < 5 || GetSuitNumber(allCards, Card.Suit.None) == 2)
+            if (suitsNumber < Card.suitsNumber || GetSuitNumber(allCards, Card.Suit.None) == 2)
             {
                 return freddieTable.Find(x => x.type == Card.Type.MazeOfTheDamned);
             }

@@ -23,13 +23,13 @@ public class HudController : MonoBehaviour {
 
     public void SetupInfo() {
         // Side 0 and side 1, matching PlayerByMapSide.
-        for (int i = 0; i < 2; ++i) {
+        for (int i = 0; i < GameplayController.PlayersNumber; ++i) {
             SetupInfo(i);
         }
     }
     public void Flush() {
         RefreshRoundInfo();
-        for (int i = 0; i < 2; ++i)
+        for (int i = 0; i < GameplayController.PlayersNumber; ++i)
         {
             SetupInfo(i);
             Info[i].TableInfo.Flush();
@@ -37,7 +37,7 @@ public class HudController : MonoBehaviour {
     }
     public void RefreshRound() {
         RefreshRoundInfo();
-        for (int i = 0; i < 2; ++i)
+        for (int i = 0; i < GameplayController.PlayersNumber; ++i)
         {
             SetupInfo(i);
             Info[i].TableInfo.RefreshClean(gameplay.PlayerByMapSide(i), false);
@@ -46,7 +46,7 @@ public class HudController : MonoBehaviour {
         }
     }
     public void Refresh(bool isVfx = true) {
-        for (int i = 0; i < 2; ++i)
+        for (int i = 0; i < GameplayController.PlayersNumber; ++i)
         {
             Info[i].TableInfo.Refresh(gameplay.PlayerByMapSide(i), isVfx);
             Info[i].Score.SetScore(gameplay.PlayerByMapSide(i).ScoreCurrent, isVfx, isVfx);
@@ -54,7 +54,7 @@ public class HudController : MonoBehaviour {
     }
     public void Restore(int playerActiveId)  {
         RefreshRoundInfo();
-        for (int i = 0; i < 2; ++i)
+        for (int i = 0; i < GameplayController.PlayersNumber; ++i)
         {
             SetupInfo(i);
             Info[i].TableInfo.RefreshClean(gameplay.PlayerByMapSide(i), false);
@@ -78,7 +78,7 @@ public class HudController : MonoBehaviour {
     }
     public void Show() {
         int totalCardsCount = 0; // to avoid playing hud SFX with 0 cards
-        for (int i = 0; i < 2; ++i)
+        for (int i = 0; i < GameplayController.PlayersNumber; ++i)
         {
             // Counts entries across both sides so the sound plays only when some card is shown.
             totalCardsCount += Info[i].TableInfo.GetEntriesNumber();
@@ -90,7 +90,7 @@ public class HudController : MonoBehaviour {
     }
     public void Hide() {
         int totalCardsCount = 0; // to avoid playing hud SFX with 0 cards
-        for (int i = 0; i < 2; ++i)
+        for (int i = 0; i < GameplayController.PlayersNumber; ++i)
         {
             // Passes true here, unlike Show, when counting before hiding.
             totalCardsCount += Info[i].TableInfo.GetEntriesNumber(true);

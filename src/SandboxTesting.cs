@@ -31,7 +31,7 @@ public class SandboxTesting : MonoBehaviour
 		{
 			// Random.Range with int arguments excludes the upper bound, so each building gets one
 			// of card types 0 to 17.
-			t = (Card.Type)UnityEngine.Random.Range(0, 18);
+			t = (Card.Type)UnityEngine.Random.Range(0, Card.cardsNumber);
 			building.Build(t, true);
 		}
 	}

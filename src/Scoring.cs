@@ -94,14 +94,14 @@ public class Scoring
             buildings = FindLinkedBuildingsToTheMazeOfTheDamned(existingBuildings);
             break;        
         case Card.Type.SkyPillars:
-            buildings = FindLinkedBuildingsToSkyPilars(existingBuildings);
+            buildings = FindLinkedBuildingsToSkyPillars(existingBuildings);
             break;
         }
         return buildings;
     }
 
     // Matching sets of existing library and garden buildings.
-    private static List<Building> FindLinkedBuildingsToSkyPilars(List<Building> existingBuildings)
+    private static List<Building> FindLinkedBuildingsToSkyPillars(List<Building> existingBuildings)
     {
         List<Building> buildings = new List<Building>();
         List<Building> libraries = existingBuildings.FindAll(x => x.Suit.Suit == Card.Suit.Library);
@@ -152,7 +152,7 @@ public class Scoring
         int otherId = 1 - playerId;
 
         // Molehill
-        if (Info[playerId].Cards[15])       // Only check if the card exists in the player's deck.
+        if (Info[playerId].Cards[(int)Card.Type.Molehill])       // Only check if the card exists in the player's deck.
         {
             int playerSingleSuits = Info[playerId].GetSingleSuitsNumber();
             int opponentSingleSuits = Info[otherId].GetSingleSuitsNumber();
@@ -160,7 +160,7 @@ public class Scoring
             // strictly higher. Example: counts of 2 and 2 with factors 1 and 0 give 3 > 2.
             if (playerSingleSuits + Info[playerId].MajorityFactor > opponentSingleSuits + Info[otherId].MajorityFactor)
             {               
-                if (Info[playerId].Cards[0])    // Only check if the card exists in the player's deck.
+                if (Info[playerId].Cards[(int)Card.Type.KingsNest])    // Only check if the card exists in the player's deck.
                 {
                     // Equal raw counts mean MajorityFactor alone decided the comparison, so King's
                     // Nest is marked as working.
@@ -169,7 +169,7 @@ public class Scoring
                         Info[playerId].cardMarkAsWorking(Card.Type.KingsNest);
                     }
                 }
-                Info[playerId].CardScores[15] = Card.GetScore(Card.Type.Molehill);
+                Info[playerId].CardScores[(int)Card.Type.Molehill] = Card.GetScore(Card.Type.Molehill);
                 Info[playerId].cardMarkAsWorking(Card.Type.Molehill);
             }
         }
@@ -178,7 +178,7 @@ public class Scoring
     private void CalculateCardsScoringPhase1b(int playerId)
     {
         // Roof of the World
-        if (Info[playerId].Cards[16])       // Only check if the card exists in the player's deck.
+        if (Info[playerId].Cards[(int)Card.Type.RoofOfTheWorld])       // Only check if the card exists in the player's deck.
         {
             // Roof of the World is only marked here; this phase writes no score for it.
             if (Info[playerId].DoubleMostNumerousSuits())
@@ -192,117 +192,115 @@ public class Scoring
     private void CalculateCardsScoringPhase2(int playerId)
     {
         // Eye of the north
-        if (Info[playerId].Cards[9])        // Only check if the card exists in the player's deck.
+        if (Info[playerId].Cards[(int)Card.Type.EyeOfTheNorth])        // Only check if the card exists in the player's deck.
         {
             // The you don’t have any building with a certain suit
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < Card.suitsNumber; i++)
             {
                 // Adds one card score per suit with no buildings, so two empty suits give twice
                 // the card value.
                 if (Info[playerId].SuitsNumbers[i] == 0)
                 {
-                    Info[playerId].CardScores[9] += Card.GetScore(Card.Type.EyeOfTheNorth);
+                    Info[playerId].CardScores[(int)Card.Type.EyeOfTheNorth] += Card.GetScore(Card.Type.EyeOfTheNorth);
                 }
             }
             Info[playerId].cardMarkAsWorkingIfScoring(Card.Type.EyeOfTheNorth);
         }
 
         // Sky Pillars
-        if (Info[playerId].Cards[13])       // Only check if the card exists in the player's deck.
+        if (Info[playerId].Cards[(int)Card.Type.SkyPillars])       // Only check if the card exists in the player's deck.
         {
-            // Indices follow the suit pairings in FindLinkedBuildings: 0 palaces, 1 libraries, 2
-            // gardens, 3 temples, 4 strongholds. Example: 3 libraries and 1 garden score the card
-            // value once.
-            Info[playerId].CardScores[13] = Card.GetScore(Card.Type.SkyPillars) * Mathf.Min(Info[playerId].SuitsNumbers[1], Info[playerId].SuitsNumbers[2]);
+            // Example: 3 libraries and 1 garden score the card value once.
+            Info[playerId].CardScores[(int)Card.Type.SkyPillars] = Card.GetScore(Card.Type.SkyPillars) * Mathf.Min(Info[playerId].SuitsNumbers[(int)Card.Suit.Library], Info[playerId].SuitsNumbers[(int)Card.Suit.Garden]);
             Info[playerId].cardMarkAsWorkingIfScoring(Card.Type.SkyPillars);
         }
 
         // Maze of the damned
-        if (Info[playerId].Cards[8])        // Only check if the card exists in the player's deck.
+        if (Info[playerId].Cards[(int)Card.Type.MazeOfTheDamned])        // Only check if the card exists in the player's deck.
         {
             // Requires at least one building in all five suits.
-            if (Info[playerId].SuitsNumbers[2] > 0 && Info[playerId].SuitsNumbers[1] > 0 && Info[playerId].SuitsNumbers[0] > 0 && Info[playerId].SuitsNumbers[4] > 0 && Info[playerId].SuitsNumbers[3] > 0)
+            if (Info[playerId].SuitsNumbers[(int)Card.Suit.Garden] > 0 && Info[playerId].SuitsNumbers[(int)Card.Suit.Library] > 0 && Info[playerId].SuitsNumbers[(int)Card.Suit.Palace] > 0 && Info[playerId].SuitsNumbers[(int)Card.Suit.Stronghold] > 0 && Info[playerId].SuitsNumbers[(int)Card.Suit.Temple] > 0)
             {
-                Info[playerId].CardScores[8] = Card.GetScore(Card.Type.MazeOfTheDamned);
+                Info[playerId].CardScores[(int)Card.Type.MazeOfTheDamned] = Card.GetScore(Card.Type.MazeOfTheDamned);
                 Info[playerId].cardMarkAsWorking(Card.Type.MazeOfTheDamned);
             }
         }
 
         // The Mana well
-        if (Info[playerId].Cards[4])        // Only check if the card exists in the player's deck.
+        if (Info[playerId].Cards[(int)Card.Type.TheManaWell])        // Only check if the card exists in the player's deck.
         {
             // Example: 2 palaces, 3 strongholds and 1 temple score the card value once.
-            int minSetup = Mathf.Min(Info[playerId].SuitsNumbers[0], Info[playerId].SuitsNumbers[4]);
-            Info[playerId].CardScores[4] = Card.GetScore(Card.Type.TheManaWell) * Mathf.Min(minSetup, Info[playerId].SuitsNumbers[3]);
+            int minSetup = Mathf.Min(Info[playerId].SuitsNumbers[(int)Card.Suit.Palace], Info[playerId].SuitsNumbers[(int)Card.Suit.Stronghold]);
+            Info[playerId].CardScores[(int)Card.Type.TheManaWell] = Card.GetScore(Card.Type.TheManaWell) * Mathf.Min(minSetup, Info[playerId].SuitsNumbers[(int)Card.Suit.Temple]);
             Info[playerId].cardMarkAsWorkingIfScoring(Card.Type.TheManaWell);
         }
 
         // Eternal Palace
-        if (Info[playerId].Cards[2])
+        if (Info[playerId].Cards[(int)Card.Type.EternalPalace])
         {
-            Info[playerId].CardScores[2] = Card.GetScore(Card.Type.EternalPalace) * Info[playerId].SuitsNumbers[1];
+            Info[playerId].CardScores[(int)Card.Type.EternalPalace] = Card.GetScore(Card.Type.EternalPalace) * Info[playerId].SuitsNumbers[(int)Card.Suit.Library];
             Info[playerId].cardMarkAsWorkingIfScoring(Card.Type.EternalPalace);
         }
 
         // Citadel of the prophets
-        if (Info[playerId].Cards[5])
+        if (Info[playerId].Cards[(int)Card.Type.CitadelOfTheProphets])
         {
-            Info[playerId].CardScores[5] = Card.GetScore(Card.Type.CitadelOfTheProphets) * Info[playerId].SuitsNumbers[2];
+            Info[playerId].CardScores[(int)Card.Type.CitadelOfTheProphets] = Card.GetScore(Card.Type.CitadelOfTheProphets) * Info[playerId].SuitsNumbers[(int)Card.Suit.Garden];
             Info[playerId].cardMarkAsWorkingIfScoring(Card.Type.CitadelOfTheProphets);
         }
 
         // Gods Bath
-        if (Info[playerId].Cards[7])
+        if (Info[playerId].Cards[(int)Card.Type.GodsBaths])
         {
-            Info[playerId].CardScores[7] = Card.GetScore(Card.Type.GodsBaths) * Info[playerId].SuitsNumbers[4];
+            Info[playerId].CardScores[(int)Card.Type.GodsBaths] = Card.GetScore(Card.Type.GodsBaths) * Info[playerId].SuitsNumbers[(int)Card.Suit.Stronghold];
             Info[playerId].cardMarkAsWorkingIfScoring(Card.Type.GodsBaths);
         }
 
         // Jinn Shackles
-        if (Info[playerId].Cards[10])
+        if (Info[playerId].Cards[(int)Card.Type.JinnShackles])
         {
-            Info[playerId].CardScores[10] = Card.GetScore(Card.Type.JinnShackles) * Info[playerId].SuitsNumbers[3];
+            Info[playerId].CardScores[(int)Card.Type.JinnShackles] = Card.GetScore(Card.Type.JinnShackles) * Info[playerId].SuitsNumbers[(int)Card.Suit.Temple];
             Info[playerId].cardMarkAsWorkingIfScoring(Card.Type.JinnShackles);
         }
 
         // Vestibule
-        if (Info[playerId].Cards[14])
+        if (Info[playerId].Cards[(int)Card.Type.Vestibule])
         {
-            Info[playerId].CardScores[14] = Card.GetScore(Card.Type.Vestibule) * Info[playerId].SuitsNumbers[0];
+            Info[playerId].CardScores[(int)Card.Type.Vestibule] = Card.GetScore(Card.Type.Vestibule) * Info[playerId].SuitsNumbers[(int)Card.Suit.Palace];
             Info[playerId].cardMarkAsWorkingIfScoring(Card.Type.Vestibule);
         }
 
         // Most numerous
-        if (Info[playerId].Cards[1] && MajorityTest(Card.Suit.Stronghold, playerId))
+        if (Info[playerId].Cards[(int)Card.Type.AncientDivide] && MajorityTest(Card.Suit.Stronghold, playerId))
         {
             // Majority cards score a flat value once MajorityTest holds. SuitTieTest then checks
             // whether King's Nest decided the majority.
             SuitTieTest(Card.Suit.Stronghold, playerId);
-            Info[playerId].CardScores[1] = Card.GetScore(Card.Type.AncientDivide);
+            Info[playerId].CardScores[(int)Card.Type.AncientDivide] = Card.GetScore(Card.Type.AncientDivide);
             Info[playerId].cardMarkAsWorking(Card.Type.AncientDivide);
         }
-        if (Info[playerId].Cards[3] && MajorityTest(Card.Suit.Temple, playerId))
+        if (Info[playerId].Cards[(int)Card.Type.GreatLibraryOfAhm] && MajorityTest(Card.Suit.Temple, playerId))
         {
             SuitTieTest(Card.Suit.Temple, playerId);
-            Info[playerId].CardScores[3] = Card.GetScore(Card.Type.GreatLibraryOfAhm);
+            Info[playerId].CardScores[(int)Card.Type.GreatLibraryOfAhm] = Card.GetScore(Card.Type.GreatLibraryOfAhm);
             Info[playerId].cardMarkAsWorking(Card.Type.GreatLibraryOfAhm);
         }
-        if (Info[playerId].Cards[6] && MajorityTest(Card.Suit.Palace, playerId))
+        if (Info[playerId].Cards[(int)Card.Type.GoldenZiggurat] && MajorityTest(Card.Suit.Palace, playerId))
         {
             SuitTieTest(Card.Suit.Palace, playerId);
-            Info[playerId].CardScores[6] = Card.GetScore(Card.Type.GoldenZiggurat);
+            Info[playerId].CardScores[(int)Card.Type.GoldenZiggurat] = Card.GetScore(Card.Type.GoldenZiggurat);
             Info[playerId].cardMarkAsWorking(Card.Type.GoldenZiggurat);
         }
-        if (Info[playerId].Cards[11] && MajorityTest(Card.Suit.Library, playerId))
+        if (Info[playerId].Cards[(int)Card.Type.OldMansPass] && MajorityTest(Card.Suit.Library, playerId))
         {
             SuitTieTest(Card.Suit.Library, playerId);
-            Info[playerId].CardScores[11] = Card.GetScore(Card.Type.OldMansPass);
+            Info[playerId].CardScores[(int)Card.Type.OldMansPass] = Card.GetScore(Card.Type.OldMansPass);
             Info[playerId].cardMarkAsWorking(Card.Type.OldMansPass);
         }
-        if (Info[playerId].Cards[12] && MajorityTest(Card.Suit.Garden, playerId))
+        if (Info[playerId].Cards[(int)Card.Type.BloodTearSpring] && MajorityTest(Card.Suit.Garden, playerId))
         {
             SuitTieTest(Card.Suit.Garden, playerId);
-            Info[playerId].CardScores[12] = Card.GetScore(Card.Type.BloodTearSpring);
+            Info[playerId].CardScores[(int)Card.Type.BloodTearSpring] = Card.GetScore(Card.Type.BloodTearSpring);
             Info[playerId].cardMarkAsWorking(Card.Type.BloodTearSpring);
         }
     }
@@ -312,25 +310,25 @@ public class Scoring
     private void CalculateCardsScoringPhase3(int playerId)
     {
         int otherId = 1 - playerId;
-        if (Info[playerId].Cards[17])       // Only check if the card exists in the player's deck.
+        if (Info[playerId].Cards[(int)Card.Type.SapphirePort])       // Only check if the card exists in the player's deck.
         {
             // Compares each player's single highest card score, not their totals. Player 0 is
             // evaluated first, so player 1's comparison already includes any Sapphire Port score
             // player 0 just gained. Swapping the calls in Calculate changes the result.
-            int playerTotalScore = Mathf.Max(Info[playerId].CardScores);
+            int playerHighestCardScore = Mathf.Max(Info[playerId].CardScores);
 
-            int otherTotalScore = Mathf.Max(Info[otherId].CardScores);
+            int otherHighestCardScore = Mathf.Max(Info[otherId].CardScores);
 
-            if (playerTotalScore > otherTotalScore)
+            if (playerHighestCardScore > otherHighestCardScore)
             {
-                Info[playerId].CardScores[17] = Card.GetScore(Card.Type.SapphirePort);
+                Info[playerId].CardScores[(int)Card.Type.SapphirePort] = Card.GetScore(Card.Type.SapphirePort);
                 Info[playerId].cardMarkAsWorking(Card.Type.SapphirePort);
             }
-            else if (playerTotalScore == otherTotalScore && Info[playerId].Cards[0])
+            else if (playerHighestCardScore == otherHighestCardScore && Info[playerId].Cards[(int)Card.Type.KingsNest])
             {
                 // On equal highest scores, King's Nest breaks the tie in its owner's favour.
                 Info[playerId].cardMarkAsWorking(Card.Type.KingsNest);
-                Info[playerId].CardScores[17] = Card.GetScore(Card.Type.SapphirePort);
+                Info[playerId].CardScores[(int)Card.Type.SapphirePort] = Card.GetScore(Card.Type.SapphirePort);
                 Info[playerId].cardMarkAsWorking(Card.Type.SapphirePort);
             }
         }
@@ -342,7 +340,7 @@ public class Scoring
     /// </summary>
     private void SuitTieTest(Card.Suit suit, int playerId)
     {
-        if (Info[playerId].Cards[0])    // Only check if the card exists in the player's deck.
+        if (Info[playerId].Cards[(int)Card.Type.KingsNest])    // Only check if the card exists in the player's deck.
         {
             int otherId = 1 - playerId;
             if (Info[playerId].SuitsNumbers[(int)suit] > 0)
