@@ -138,7 +138,7 @@ public static class MatchScene
 
         CardSelector selector = player.cardSelector = SceneKit.Make<CardSelector>("Selector", prefab.transform);
         selector.hudCanvas = selector.gameObject.AddComponent<Canvas>();
-        // The confirmed relic's slot stays tappable for 2 s (CardSelectable.SelectionCofirm): the discard opens after it.
+        // The confirmed relic's slot stays tappable for 2 s (CardSelectable.SelectionConfirm): the discard opens after it.
         selector.SelectionDelay = 2f;
         selector.labelRelic = Term("ChooseRelic", selector, "UI/UI_SELECT_RELIC").gameObject;
         selector.labelDiscard = Term("ChooseDiscard", selector, "UI/UI_SELECT_DISCARD").gameObject;

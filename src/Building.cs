@@ -271,7 +271,7 @@ public class Building : MonoBehaviour
         Suit.StatusVfxRefresh();
     }
 
-    public bool TestCollistion(LeanFinger finger)
+    public bool TestCollision(LeanFinger finger)
     {
         var ray = finger.GetRay(CamerasManager.instance.cameraBoard);
         var hits = Physics.RaycastAll(ray, Mathf.Infinity, Physics.DefaultRaycastLayers);

@@ -257,8 +257,8 @@ public class CardAvatarLayout : MonoBehaviour
             rule.transform.position = rulePositionNoScore.position;
         }
         
-        Vector2 ruleBackgoundSize = ruleBackground.GetComponent<SpriteRenderer>().size;
-        ruleBackground.GetComponent<SpriteRenderer>().size = ruleBackgoundSize;
+        Vector2 ruleBackgroundSize = ruleBackground.GetComponent<SpriteRenderer>().size;
+        ruleBackground.GetComponent<SpriteRenderer>().size = ruleBackgroundSize;
 
         TextMeshPro ruleText = rule.GetComponent<TextMeshPro>();
         // With a suit, the text may use at most 414 - 140 = 274 units of width.
@@ -270,8 +270,8 @@ public class CardAvatarLayout : MonoBehaviour
         float backgExtendDiff = ruleBackground.transform.localPosition.x - backgExtendByNoTextPositionX;
         backgExtendDiff += ruleFrameMargin;
         float tooltipXsizeMax = isSuit ? ruleWidthMaxSuit : ruleWidthMaxNoSuit;
-        ruleBackgoundSize.x = Mathf.Min(backgExtendDiff, tooltipXsizeMax);
-        ruleBackground.GetComponent<SpriteRenderer>().size = ruleBackgoundSize;
+        ruleBackgroundSize.x = Mathf.Min(backgExtendDiff, tooltipXsizeMax);
+        ruleBackground.GetComponent<SpriteRenderer>().size = ruleBackgroundSize;
 
         // The left margin leaves room for the suit icon when the card has a suit.
         rule.GetComponent<TextMeshPro>().margin = new Vector4(offsetSuit, 0, RuleTextRightMargin, 0);

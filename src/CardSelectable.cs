@@ -61,7 +61,7 @@ public class CardSelectable : MonoBehaviour {
 
     public void SetLocked(bool isLocked)
     {
-        // Ignored after SelectionCofirm clears isActive, so a confirmed card cannot be unlocked
+        // Ignored after SelectionConfirm clears isActive, so a confirmed card cannot be unlocked
         // again.
         if (isActive)
         {
@@ -94,12 +94,12 @@ public class CardSelectable : MonoBehaviour {
         DiscardSelectionVfx();
     }
 
-    public void Delelect()
+    public void Deselect()
     {
         FlushVfx();
     }
 
-    public void SelectionCofirm(bool isRelicVfx)
+    public void SelectionConfirm(bool isRelicVfx)
     {
         // Clearing isActive blocks further SetLocked calls; taps still reach cardSelect until the
         // object is deactivated 2 seconds later.

@@ -152,7 +152,7 @@ public class CardSelector : MonoBehaviour
                 // Blocks further clicks until the delayed callback fires, so one confirmation
                 // cannot be followed by a second pick.
                 isSelectionBlocked = true;
-                cardSelected.SelectionCofirm(false);
+                cardSelected.SelectionConfirm(false);
                 //delay for card turnin animation
                 StartCoroutine(DiscardSelectionDelaying(cardSelected.Card));
 
@@ -169,7 +169,7 @@ public class CardSelector : MonoBehaviour
                 GameplayController.Instance.TutorialTryToDisplay(false, 5);
 
                 isSelectionBlocked = true;
-                cardSelected.SelectionCofirm(true);
+                cardSelected.SelectionConfirm(true);
                 //delay for card effects
                 StartCoroutine(RelicSelectionDelaying(cardSelected.Card));
 
@@ -189,7 +189,7 @@ public class CardSelector : MonoBehaviour
         {
             if (cardSelected != null)
             {
-                cardSelected.Delelect();
+                cardSelected.Deselect();
                 if (card == cardSelected)
                 {
                     cardSelected = null;

@@ -213,11 +213,11 @@ public class CountryController : MonoBehaviour
         }
     }
 
-    public bool TestBuildingCollisons(Lean.Touch.LeanFinger finger)
+    public bool TestBuildingCollisions(Lean.Touch.LeanFinger finger)
     {
         foreach (var building in Buildings)
         {
-            if (building.TestCollistion(finger) == true)
+            if (building.TestCollision(finger) == true)
             {
                 return true;
             }

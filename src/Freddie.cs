@@ -70,7 +70,7 @@ public class Freddie
         // two cards have no suit.
         if (round >= 1 && HasCard(freddieTable, Card.Type.MazeOfTheDamned))
         {
-            var suitsNumber = getSuitsNumber(allCards);
+            var suitsNumber = GetDistinctSuitsNumber(allCards);
             if (suitsNumber < Card.suitsNumber || GetSuitNumber(allCards, Card.Suit.None) == 2)
             {
                 return freddieTable.Find(x => x.type == Card.Type.MazeOfTheDamned);
@@ -358,30 +358,30 @@ public class Freddie
     /// <summary>
     /// Counts distinct suits, 0 to 5; Suit.None is not counted.
     /// </summary>
-    private int getSuitsNumber(List<Card> cards)
+    private int GetDistinctSuitsNumber(List<Card> cards)
     {
-        var suitsNumer = 0;
+        var suitsNumber = 0;
         if (GetSuitNumber(cards, Card.Suit.Garden) > 0)
         {
-            suitsNumer++;
+            suitsNumber++;
         }
         if (GetSuitNumber(cards, Card.Suit.Library) > 0)
         {
-            suitsNumer++;
+            suitsNumber++;
         }
         if (GetSuitNumber(cards, Card.Suit.Palace) > 0)
         {
-            suitsNumer++;
+            suitsNumber++;
         }
         if (GetSuitNumber(cards, Card.Suit.Stronghold) > 0)
         {
-            suitsNumer++;
+            suitsNumber++;
         }
         if (GetSuitNumber(cards, Card.Suit.Temple) > 0)
         {
-            suitsNumer++;
+            suitsNumber++;
         }
-        return suitsNumer;
+        return suitsNumber;
     }
 
     private bool HasCard(List<Card> cards, Card.Type type)

@@ -66,7 +66,7 @@ public class GameplayController : MonoBehaviour
     public PlayerController PlayerMain { get { return players[playerMainId]; } }
     public PlayerController Opponent { get { return players[1 - playerMainId]; } }
     public PlayerController PlayerActive { get { return players[control.PlayerActiveId]; } }
-    public PlayerController PlayerInactive { get { return players[control.PlayerInacitveId]; } }
+    public PlayerController PlayerInactive { get { return players[control.PlayerInactiveId]; } }
     /// <summary>
     /// Opponent moves are animated in the tutorial, when the setting asks for it, or whenever the
     /// opponent is not AI. Otherwise an AI turn runs with no camera moves and no waits.
@@ -986,7 +986,7 @@ public class GameplayControl
 
     [System.Xml.Serialization.XmlElementAttribute]
     public int PlayerActiveId { get; set; }
-    public int PlayerInacitveId { get { return 1 - PlayerActiveId; } }
+    public int PlayerInactiveId { get { return 1 - PlayerActiveId; } }
     [System.Xml.Serialization.XmlElementAttribute]
     public int Round { get; set; }
     [System.Xml.Serialization.XmlElementAttribute]
@@ -1035,7 +1035,7 @@ public class GameplayControl
 
     public void PlayersSwitch()
     {
-        PlayerActiveId = PlayerInacitveId;
+        PlayerActiveId = PlayerInactiveId;
     }
 
     public bool IsPlayerLastActive()

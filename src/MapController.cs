@@ -176,7 +176,7 @@ public class MapController : MonoBehaviour {
     {
         foreach (var country in Countries)
         {
-            if (country.TestBuildingCollisons(finger) == true)
+            if (country.TestBuildingCollisions(finger) == true)
             {
                 return true;
             }

@@ -40,9 +40,9 @@ public class MenuPanelsManager : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        MenuPanel[] pannels = GetComponentsInChildren<MenuPanel>();
+        MenuPanel[] panels = GetComponentsInChildren<MenuPanel>();
 
-        foreach (MenuPanel p in pannels)
+        foreach (MenuPanel p in panels)
         {
             p.Deactivate();
         }

@@ -21,7 +21,7 @@ public class SandboxTesting : MonoBehaviour
 
 	public void SelectCard()
 	{
-		CardSel.SelectionCofirm(true);
+		CardSel.SelectionConfirm(true);
 	}
 
 	public void SpawnBuildings()
