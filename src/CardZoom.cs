@@ -66,7 +66,7 @@ public class CardZoom : MonoBehaviour
 
 	private bool RaycastTest(UnityEngine.Ray ray)
 	{
-		var hits = Physics.RaycastAll(ray, Mathf.Infinity, (int)LayerMask);
+		var hits = Physics.RaycastAll(ray, Mathf.Infinity, LayerMask);
 
 		foreach (var hit in hits)
 		{

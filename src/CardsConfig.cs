@@ -87,8 +87,7 @@ public class CardsConfig : MonoBehaviour
 
     public GameObject GetWorkingBuildingVfx(Card.Type type)
     {
-        int index = (int) GetWorkingCardSuit(type);
-        return WorkingBuildingVfxPrefabs[index];
+        return WorkingBuildingVfxPrefabs[(int) GetWorkingCardSuit(type)];
     }
 
     /// <summary>

@@ -351,8 +351,7 @@ public class Freddie
 
     private int GetSuitNumber(List<Card> cards, Card.Suit suit)
     {
-        var resultCards = cards.FindAll(x => x.suit == suit);
-        return resultCards.Count;
+        return cards.FindAll(x => x.suit == suit).Count;
     }
 
     /// <summary>

@@ -100,7 +100,7 @@ public class LevelsTitlesConfig : MonoBehaviour
         if (nextLvRequir > xp)
         {
             int currentLvlRequir = ProfilesManager.Instance.Titles.GetLevelXPRequirement(lvl);
-            return (float)(xp - currentLvlRequir) / (float)(nextLvRequir - currentLvlRequir);
+            return (float)(xp - currentLvlRequir) / (nextLvRequir - currentLvlRequir);
         }
 
         return 1;

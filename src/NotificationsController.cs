@@ -78,12 +78,10 @@ public class NotificationsController : MonoBehaviour
 
     Vector3 OffsetCalculate()
     {
-        Vector3 offset = new Vector3(0, 0, 0);
-        
         Component[] notifications = gameObject.GetComponentsInChildren<Notification>();
 
         // Each notification still alive pushes the next one further; e.g. with two showing, the
         // new one sits at twice notificationOffset.
-        return offset + notificationOffset * notifications.Length;
+        return notificationOffset * notifications.Length;
     }
 }

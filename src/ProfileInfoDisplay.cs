@@ -67,8 +67,6 @@ public class ProfileInfoDisplay : ProfileListener
 		// With no profile nothing is cleared, so the last shown values stay on screen.
 		if (Profile != null)
 		{
-			Localize titleLocalize = Title;
-
 			if (Avatar!=null)
 			{
 				Avatar.Setup(Profile);
@@ -79,9 +77,9 @@ public class ProfileInfoDisplay : ProfileListener
 				Nick.text = Profile.Nick;
 			}
 
-			if (titleLocalize != null)
+			if (Title != null)
 			{
-				titleLocalize.SetTerm(Profile.TitleTerm);
+				Title.SetTerm(Profile.TitleTerm);
 			}
 		}
 	}

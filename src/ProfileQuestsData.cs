@@ -39,7 +39,6 @@ public class ProfileQuestsData
 	public ProfileQuestsPoolData GetPool(QuestsPoolTag poolTag)
 	{
 		// Null when no pool has this tag.
-		ProfileQuestsPoolData questPool = Pools.FirstOrDefault(x => x.PoolTag == poolTag);
-		return questPool;
+		return Pools.FirstOrDefault(x => x.PoolTag == poolTag);
 	}
 }

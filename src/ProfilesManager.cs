@@ -48,8 +48,6 @@ public class ProfilesManager : MonoBehaviour
 
 	public Profile Find(int profileId)
 	{
-		Profile[] profiles = GetComponentsInChildren<Profile>();
-		Profile profile = profiles.FirstOrDefault(x => x.Id == profileId);
-		return profile;
+		return GetComponentsInChildren<Profile>().FirstOrDefault(x => x.Id == profileId);
 	}
 }

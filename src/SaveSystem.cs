@@ -205,8 +205,7 @@ public class GameSaveManager
     {
         // Every stored name ends with '\n', so the split yields a trailing empty entry. An empty
         // location string yields one empty name.
-        List<string> locationFileNames = new List<string>(locationFile.Split(new char[] { '\n' }));
-        return locationFileNames;
+        return new List<string>(locationFile.Split('\n'));
     }
 
     private static string GenerateLocationFile(List<string> names)
