@@ -348,15 +348,13 @@ public class AchievementTester
         }
     }
 
-    static void ChampionOf(int achievementId, List<Card> tableWithRelics, ScoreInfo scoreInfo, Card.Type cardType, int requiredPoints)
+    static void ChampionOf(int achievementId, List<Card> tableWithoutRelics, ScoreInfo scoreInfo, Card.Type cardType, int requiredPoints)
     {
-        int Id = achievementId;
-
-        if (IsCardThere(tableWithRelics, cardType))
+        if (IsCardThere(tableWithoutRelics, cardType))
         {
             if(scoreInfo.CardScores[(int)cardType] >= requiredPoints)
             {
-                Achieve(Id);
+                Achieve(achievementId);
             }
         }
     }

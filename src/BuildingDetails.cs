@@ -45,8 +45,8 @@ public class BuildingDetails : MonoBehaviour {
         title.GetComponent<I2.Loc.Localize>().SetTerm(CardsConfig.instance.GetAssetsInfo(type).Title);
         suit.sprite = CardsConfig.instance.GetLogSuit(Card.GetSuit(type));
         Picture.sprite = CardsConfig.instance.GetAssetsInfo(type).TooltipPicture;
-        I2.Loc.LocalizedString rule1 = CardsConfig.instance.GetAssetsInfo(type).Rule;
-        rule.GetComponent<TextMeshProUGUI>().text = TextUtils.Parse(rule1);
+        I2.Loc.LocalizedString ruleTerm = CardsConfig.instance.GetAssetsInfo(type).Rule;
+        rule.GetComponent<TextMeshProUGUI>().text = TextUtils.Parse(ruleTerm);
 
         int score = Card.GetScore(type);
         // A score of zero or less shows no text, so buildings without points show no number.

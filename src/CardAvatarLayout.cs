@@ -57,8 +57,8 @@ public class CardAvatarLayout : MonoBehaviour
         bool isSuit = (card.suit != Card.Suit.None);
         
         title.GetComponent<Localize>().SetTerm(CardsConfig.instance.GetAssetsInfo(card.type).Title);
-        LocalizedString rule = CardsConfig.instance.GetAssetsInfo(card.type).Rule;
-        this.rule.GetComponent<TextMeshPro>().text = TextUtils.Parse( rule );
+        LocalizedString ruleTerm = CardsConfig.instance.GetAssetsInfo(card.type).Rule;
+        rule.GetComponent<TextMeshPro>().text = TextUtils.Parse( ruleTerm );
 
         if (DarkFace != null) {
             DarkFace.SetActive(false);
@@ -262,36 +262,36 @@ public class CardAvatarLayout : MonoBehaviour
 
         TextMeshPro ruleText = rule.GetComponent<TextMeshPro>();
         // With a suit, the text may use at most 414 - 140 = 274 units of width.
-        float textMaxWidth = Mathf.Min(ruleText.preferredWidth, RuleTextWidthMax - offsetSuit);
+        float textWidth = Mathf.Min(ruleText.preferredWidth, RuleTextWidthMax - offsetSuit);
         
         float textPosition = rule.transform.localPosition.x;
         // Left edge of the text, found by stepping back its width from the text's x position.
-        float backgExtendByNoTextPositionX = textPosition - textMaxWidth;
-        float backgExtendDiff = ruleBackground.transform.localPosition.x - backgExtendByNoTextPositionX;
-        backgExtendDiff += ruleFrameMargin;
-        float tooltipXsizeMax = isSuit ? ruleWidthMaxSuit : ruleWidthMaxNoSuit;
-        ruleBackgroundSize.x = Mathf.Min(backgExtendDiff, tooltipXsizeMax);
+        float textLeftX = textPosition - textWidth;
+        float ruleFrameWidth = ruleBackground.transform.localPosition.x - textLeftX;
+        ruleFrameWidth += ruleFrameMargin;
+        float ruleWidthMax = isSuit ? ruleWidthMaxSuit : ruleWidthMaxNoSuit;
+        ruleBackgroundSize.x = Mathf.Min(ruleFrameWidth, ruleWidthMax);
         ruleBackground.GetComponent<SpriteRenderer>().size = ruleBackgroundSize;
 
         // The left margin leaves room for the suit icon when the card has a suit.
         rule.GetComponent<TextMeshPro>().margin = new Vector4(offsetSuit, 0, RuleTextRightMargin, 0);
     }
 
-    void TMPSortingLayerChange(GameObject gameObject, string sortingLayerName)
+    void TMPSortingLayerChange(GameObject textObject, string sortingLayerName)
     {
         // Submeshes render separately, so they need the layer set on their own renderers too.
-        gameObject.GetComponent<TextMeshPro>().sortingLayerID = SortingLayer.NameToID(sortingLayerName);
-        TMP_SubMesh mesh = gameObject.GetComponentInChildren<TMP_SubMesh>();
+        textObject.GetComponent<TextMeshPro>().sortingLayerID = SortingLayer.NameToID(sortingLayerName);
+        TMP_SubMesh mesh = textObject.GetComponentInChildren<TMP_SubMesh>();
         if (mesh != null)
         {
             mesh.renderer.sortingLayerID = SortingLayer.NameToID(sortingLayerName);
         }
     }
     
-    void TMPSortingOrderChange(GameObject gameObject, int orderInLayer)
+    void TMPSortingOrderChange(GameObject textObject, int orderInLayer)
     {
-        gameObject.GetComponent<TextMeshPro>().sortingOrder = orderInLayer;
-        TMP_SubMesh mesh = gameObject.GetComponentInChildren<TMP_SubMesh>();
+        textObject.GetComponent<TextMeshPro>().sortingOrder = orderInLayer;
+        TMP_SubMesh mesh = textObject.GetComponentInChildren<TMP_SubMesh>();
         if (mesh != null)
         {
             // The submesh gets its order plus another textsSortingOffset and 1, so for base order

@@ -391,7 +391,7 @@ public class CardController : MonoBehaviour
     void Flip()
     {
         isHidden = !isHidden;
-        gameObject.gameObject.transform.Rotate(0, -180, 0);
+        transform.Rotate(0, -180, 0);
         // Applied to the stored rotations too, else LateUpdate would turn the card back toward the
         // unflipped rotation.
         rotationDest = rotationDefault = rotationDefault * Quaternion.Euler(0, -180, 0);
@@ -455,20 +455,20 @@ public class CardController : MonoBehaviour
         cardLayout.Fade(DropFadeTime, DropFadeDelay, DropFadeEase);
 
         // create burn VFX
-        var prt = Instantiate(CardDropVfxPrefab, cardAvatar.transform);
+        Instantiate(CardDropVfxPrefab, cardAvatar.transform);
 
         // move aside the card
         var slotPos = GameplayController.Instance.GetNextBuildingSlotPosition();
         slotPos.y += DropBuildingOffsetY;
         var targetPosRel = CamerasManager.instance.Board2CardsPos(slotPos, dropPlane);
 
-        var xDif = targetPosRel - transform.position;
-        xDif.Normalize();
+        var direction = targetPosRel - transform.position;
+        direction.Normalize();
 
         var waypts = new Vector3[2];
         // The first waypoint pulls the card back away from the target and 100 units down before it
         // arcs to the slot, e.g. for a target straight right it starts 50 units to the left.
-        waypts[0].x =  transform.position.x - xDif.x * 50f;
+        waypts[0].x =  transform.position.x - direction.x * 50f;
         waypts[0].y =  transform.position.y - 100f;
         waypts[0].z = targetPosRel.z - 50f;
         waypts[1] = targetPosRel;
@@ -493,7 +493,7 @@ public class CardController : MonoBehaviour
         positionDest = transform.position;
 
         var endVal = TableController.Instance.AutoCardRevealPosition;
-        endVal.z = pickupPlane.transform.position.z;  ;
+        endVal.z = pickupPlane.transform.position.z;
         DOTween.To(() => positionDest, x => positionDest = x, endVal, AutoPickupMovingTime)
             .SetEase(AutoPickupEase);
 
@@ -557,37 +557,35 @@ public class CardController : MonoBehaviour
 
     void MovingFingerSet(LeanFinger finger)
     {
-        float f = LeanTouch.Instance.TapThreshold;
+        float tapThreshold = LeanTouch.Instance.TapThreshold;
 
-        Vector2 v = finger.GetSnapshotScaledDelta(f);
-        Vector3 v3 = new Vector3(v.x, v.y, 0);
+        Vector2 scaledDelta = finger.GetSnapshotScaledDelta(tapThreshold);
+        Vector3 tiltDirection = new Vector3(scaledDelta.x, scaledDelta.y, 0);
 
-        if (v3.magnitude >= movingTiltDistanceMin)
+        if (tiltDirection.magnitude >= movingTiltDistanceMin)
         {
-            v3.Normalize();
+            tiltDirection.Normalize();
 
             var screenSize = new Vector2(Screen.width, Screen.height);
 
             // Tilt grows with the drag relative to the screen diagonal, capped at movingTiltMax;
             // e.g. factor 70 and a 220 px delta on a 2200 px diagonal gives 7 degrees.
-            float rotFactor = movingTiltFactor * v.magnitude / screenSize.magnitude;
+            float rotFactor = movingTiltFactor * scaledDelta.magnitude / screenSize.magnitude;
             rotFactor = Mathf.Min(rotFactor, movingTiltMax);
 
-            Vector3 axis = Vector3.Cross(v3, Vector3.forward);
+            Vector3 axis = Vector3.Cross(tiltDirection, Vector3.forward);
             rotationMoving = Quaternion.AngleAxis(rotFactor, axis);
         }
 
         if (LeanTouch.GetCamera(ref Camera) == true)
         {
             var delta = finger.ScreenDelta;
-            var sp = positionDest;
-
-            var sp2 = (Vector3)Camera.WorldToScreenPoint(sp);
+            var screenPoint = Camera.WorldToScreenPoint(positionDest);
             // Adding the screen delta in screen space and projecting back keeps the card's depth,
-            // since the z of sp2 is unchanged.
-            var sp3 = sp2 + (Vector3)delta;
+            // since the z of screenPoint is unchanged.
+            var movedScreenPoint = screenPoint + (Vector3)delta;
             
-            positionDest = Camera.ScreenToWorldPoint(sp3);
+            positionDest = Camera.ScreenToWorldPoint(movedScreenPoint);
         }
 
         // Dropping below the border calls PickupPrepare, which puts the card back in the picked
@@ -600,8 +598,7 @@ public class CardController : MonoBehaviour
 
     Vector3 GetTouchPosition(TouchPlane plane, LeanFinger finger)
     {
-        var r = plane.getTouchPoint(finger);
-        return r;
+        return plane.getTouchPoint(finger);
     }
 
     /// <summary>Card drop-delete animation</summary>
@@ -653,14 +650,14 @@ public class CardController : MonoBehaviour
         }
 
         var dis = (positionDest - transform.position);
-        var factor = LeanTouch.GetDampenFactor(positionFactor, Time.deltaTime);
-        var factor2 = LeanTouch.GetDampenFactor(angularFactor, Time.deltaTime);
-        var factor3 = LeanTouch.GetDampenFactor(angularDampening, Time.deltaTime);
+        var positionDampen = LeanTouch.GetDampenFactor(positionFactor, Time.deltaTime);
+        var angularDampen = LeanTouch.GetDampenFactor(angularFactor, Time.deltaTime);
+        var rotationDampen = LeanTouch.GetDampenFactor(angularDampening, Time.deltaTime);
 
         // Position uses positionFactor on x and y but the angular factor on z, so depth settles at
         // a different rate than the screen position.
-        var pos = Vector3.Lerp(dis, Vector3.zero, factor);
-        pos.z = Vector3.Lerp(dis, Vector3.zero, factor2).z;
+        var pos = Vector3.Lerp(dis, Vector3.zero, positionDampen);
+        pos.z = Vector3.Lerp(dis, Vector3.zero, angularDampen).z;
         transform.position += dis - pos;
 
         if (state == State.returningToHand)
@@ -677,7 +674,7 @@ public class CardController : MonoBehaviour
             rotationDest = rotationMoving;
         }
 
-        transform.rotation = Quaternion.Slerp(transform.rotation, rotationDest, factor3);
+        transform.rotation = Quaternion.Slerp(transform.rotation, rotationDest, rotationDampen);
     }
 
     Vector3 ClampDeg(Vector3 euler)

@@ -66,8 +66,7 @@ public class CardSelectable : MonoBehaviour {
         if (isActive)
         {
             this.isLocked = isLocked;
-            CardAvatarLayout cl = GetComponent<CardAvatarLayout>();
-            cl.SetLocked(isLocked);
+            GetComponent<CardAvatarLayout>().SetLocked(isLocked);
         }
     }
 
@@ -155,10 +154,10 @@ public class CardSelectable : MonoBehaviour {
 
         // Confirm effects are found among the children rather than stored, so one made by an
         // earlier confirm is also removed.
-        var cConfirmVfx = GetComponentInChildren<CardSelectionConfirmVfx>();
-        if (cConfirmVfx != null)
+        var confirmVfx = GetComponentInChildren<CardSelectionConfirmVfx>();
+        if (confirmVfx != null)
         {
-            cConfirmVfx.Destroy();
+            confirmVfx.Destroy();
         }
     }
 
@@ -170,8 +169,7 @@ public class CardSelectable : MonoBehaviour {
 
     void ResetToDefault()
     {
-        var someColor = Color.white;
-        GetComponent<SpriteRenderer>().color = someColor;
+        GetComponent<SpriteRenderer>().color = Color.white;
     }
 
     void DiscardSelectionConfirmVfx()

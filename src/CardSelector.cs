@@ -45,14 +45,14 @@ public class CardSelector : MonoBehaviour
     {
         if (gameObject.activeInHierarchy)
         {
-            var didIt = false;
+            var deactivateAssigned = false;
             var panels = GetComponentsInChildren<PanelScroller>();
             foreach (var panel in panels)
             {
-                if (!didIt)
+                if (!deactivateAssigned)
                 {
                     panel.Hide(Deactivate);
-                    didIt = true;
+                    deactivateAssigned = true;
                 }
                 else
                 {

@@ -85,9 +85,9 @@ public class CountryController : MonoBehaviour
         float delay = DemolishStartingDelay;
         // Ordered by DistanceSqr so demolition ripples outward, each one DemolishInterval later;
         // with 0.5 and 0.3, delays are 0.5, 0.8, 1.1.
-        List<Building> activeBuildings = Buildings.OrderBy(x => x.DistanceSqr).ToList();
+        List<Building> buildingsByDistance = Buildings.OrderBy(x => x.DistanceSqr).ToList();
 
-        foreach (var building in activeBuildings)
+        foreach (var building in buildingsByDistance)
         {
             if (building.IsRelic == false)
             {

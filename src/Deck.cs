@@ -39,9 +39,9 @@ public class Deck
     public List<Card> RetrieveCards(int number)
     {
         // Deals from the front; number must not exceed Cards.Count or GetRange throws.
-        var c = Cards.GetRange(0, number);
+        var dealt = Cards.GetRange(0, number);
         Cards.RemoveRange(0, number);
-        return c;
+        return dealt;
     }
 
     public void ReturnCards(List<Card> cardsToReturn)

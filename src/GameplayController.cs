@@ -901,8 +901,7 @@ public class GameplayController : MonoBehaviour
     // Save and load methods
     private void GameSave()
     {
-        GameplaySaveData playerInfo = GenerateSaveData();
-        GameSaveManager.Write(playerInfo, GlobalConfig.SAVED_GAMES_LOCATION, GlobalConfig.AUTOSAVE_FILE_PREFIX + GlobalConfig.AUTOSAVE_FILE_NAME, GlobalConfig.AUTOSAVE_FILE_VERSION);
+        GameSaveManager.Write(GenerateSaveData(), GlobalConfig.SAVED_GAMES_LOCATION, GlobalConfig.AUTOSAVE_FILE_PREFIX + GlobalConfig.AUTOSAVE_FILE_NAME, GlobalConfig.AUTOSAVE_FILE_VERSION);
     }
 
     private void GameLoad()
@@ -912,18 +911,18 @@ public class GameplayController : MonoBehaviour
         LeanTouch.Fingers.Clear();
         map.ResetToDefault();
 
-        GameplaySaveData load;
-        GameSaveManager.Read(out load, GlobalConfig.SAVED_GAMES_LOCATION, GlobalConfig.AUTOSAVE_FILE_PREFIX + GlobalConfig.AUTOSAVE_FILE_NAME);
+        GameplaySaveData saveData;
+        GameSaveManager.Read(out saveData, GlobalConfig.SAVED_GAMES_LOCATION, GlobalConfig.AUTOSAVE_FILE_PREFIX + GlobalConfig.AUTOSAVE_FILE_NAME);
 
-        deck = load.deck;
-        control = load.control;
-        playerMainId = load.playerMainId;
+        deck = saveData.deck;
+        control = saveData.control;
+        playerMainId = saveData.playerMainId;
         PlayersSpawn();
 
         for (int i = 0; i < PlayersNumber; ++i)
         {
-            players[i].Restore(load.player[i]);
-            Countries[i].Restore(load.countries[i]);
+            players[i].Restore(saveData.player[i]);
+            Countries[i].Restore(saveData.countries[i]);
         }
 
         TutorialDetermine();
@@ -955,19 +954,19 @@ public class GameplayController : MonoBehaviour
 
     private GameplaySaveData GenerateSaveData()
     {
-        GameplaySaveData playerInfo = new GameplaySaveData();
+        GameplaySaveData saveData = new GameplaySaveData();
         // The current control and deck objects go into the save, not copies of them.
-        playerInfo.control = control;
-        playerInfo.deck = deck;
-        playerInfo.playerMainId = playerMainId;
+        saveData.control = control;
+        saveData.deck = deck;
+        saveData.playerMainId = playerMainId;
 
         for (int i = 0; i < PlayersNumber; ++i)
         {
-            playerInfo.player[i] = players[i].Data;
-            playerInfo.countries[i] = Countries[i].GenerateSaveData();
+            saveData.player[i] = players[i].Data;
+            saveData.countries[i] = Countries[i].GenerateSaveData();
         }
 
-        return playerInfo;
+        return saveData;
     }
 
     void Update()

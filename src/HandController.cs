@@ -167,8 +167,7 @@ public class HandController : MonoBehaviour {
 
     // Event Responses
     public void OnCardPlayed (Card card) {
-        int index = -1;
-        index = (cardsInHand.Count - 1);
+        int index = cardsInHand.Count - 1;
         // Searches from the end; index stays at -1 when the card is not in the hand.
         for (; index >= 0; --index) {
             if (cardsInHand[index].card == card) {
@@ -202,27 +201,27 @@ public class HandController : MonoBehaviour {
         GameplayController.OnFingerUpGameplay -= OnFingerUp;
     }
 
-    void SpawnCard (Card c, int totalNumberOfCardsInHand, bool isHidden, float spawnDelay) {
+    void SpawnCard (Card card, int totalNumberOfCardsInHand, bool isHidden, float spawnDelay) {
         // The new card's index equals the current count because it is appended at the end of this
         // method.
-        int n = cardsInHand.Count; // should be last in list
+        int cardIndex = cardsInHand.Count; // should be last in list
         var cardAvatarGo = Instantiate (CardAvatarPrefab);
         cardAvatarGo.transform.SetParent (transform);
-        var cardAvController = cardAvatarGo.GetComponent<CardController> ();
-        cardAvController.Init (c,
+        var cardController = cardAvatarGo.GetComponent<CardController> ();
+        cardController.Init (card,
             CardsSpawnPosition.transform,
-            HandFan.GetPosition (n, totalNumberOfCardsInHand),
-            HandFan.GetAngle (n, totalNumberOfCardsInHand),
-            HandFan.GetFanDirectionNormalized (n, totalNumberOfCardsInHand),
-            CalculateOrderInLayer (n),
+            HandFan.GetPosition (cardIndex, totalNumberOfCardsInHand),
+            HandFan.GetAngle (cardIndex, totalNumberOfCardsInHand),
+            HandFan.GetFanDirectionNormalized (cardIndex, totalNumberOfCardsInHand),
+            CalculateOrderInLayer (cardIndex),
             MovingPlane,
             PickupPlane,
             DropArea,
             isHidden,
             spawnDelay);
-        cardAvController.onCardPlayed += OnCardPlayed;
-        cardAvController.onCardPickup += OnCardPickup;
-        cardsInHand.Add (cardAvController);
+        cardController.onCardPlayed += OnCardPlayed;
+        cardController.onCardPickup += OnCardPickup;
+        cardsInHand.Add (cardController);
     }
     void DiscardCard (CardController card) {
         cardsInHand.Remove (card);

@@ -101,29 +101,29 @@ public class HudController : MonoBehaviour {
             AudioManager.Instance.HudExiting.Play();
     }
 
-    void SetupInfo(int playerId)
+    void SetupInfo(int mapSide)
     {
-        Info[playerId].ProfileInfo.SetPlayerProfile(gameplay.PlayerByMapSide(playerId).profile);
+        Info[mapSide].ProfileInfo.SetPlayerProfile(gameplay.PlayerByMapSide(mapSide).profile);
     }
     void RefreshRoundInfo()
     {
         I2.Loc.Localize counterLocalizer = roundCounter.GetComponent<I2.Loc.Localize> ();
-        string roundCounterText;
+        string roundCounterTerm;
         // Round is zero-based. Any value outside 0 to 2 shows the first-round term.
         switch (GameplayController.Instance.Round) {
             case 0:
-                roundCounterText = "UI/UI_HUD_ROUND_1";
+                roundCounterTerm = "UI/UI_HUD_ROUND_1";
                 break;
             case 1:
-                roundCounterText = "UI/UI_HUD_ROUND_2";
+                roundCounterTerm = "UI/UI_HUD_ROUND_2";
                 break;
             case 2:
-                roundCounterText =  "UI/UI_HUD_ROUND_3";
+                roundCounterTerm =  "UI/UI_HUD_ROUND_3";
                 break;
             default:
-                roundCounterText = "UI/UI_HUD_ROUND_1";
+                roundCounterTerm = "UI/UI_HUD_ROUND_1";
                 break;
         }
-        counterLocalizer.SetTerm(roundCounterText);
+        counterLocalizer.SetTerm(roundCounterTerm);
     }
 }

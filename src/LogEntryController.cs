@@ -189,11 +189,10 @@ public class LogEntryController : MonoBehaviour {
 
     void FingerDown(LeanFinger finger)
     {
-        Vector3 screenPoint = finger.GetWorldPosition(1, CamerasManager.instance.cameraBoard);
-        Transform t = GetComponent<Transform>();
+        Vector3 touchPoint = finger.GetWorldPosition(1, CamerasManager.instance.cameraBoard);
         // Makes the touch point relative to this entry so it can be tested against the local rect.
-        screenPoint -= t.position;
-        if (IsPointInRT(screenPoint))
+        touchPoint -= transform.position;
+        if (IsPointInRT(touchPoint))
         {
             GameplayController.Instance.BuildingSelect(CardType);            
         }
@@ -201,10 +200,9 @@ public class LogEntryController : MonoBehaviour {
 
     void FingerUp(LeanFinger finger)
     {
-        Vector3 screenPoint = finger.GetWorldPosition(1, CamerasManager.instance.cameraBoard);
-        Transform t = GetComponent<Transform>();
-        screenPoint -= t.position;
-        if (IsPointInRT(screenPoint))
+        Vector3 touchPoint = finger.GetWorldPosition(1, CamerasManager.instance.cameraBoard);
+        touchPoint -= transform.position;
+        if (IsPointInRT(touchPoint))
         {
             GameplayController.Instance.BuildingDeselect(CardType);
         }

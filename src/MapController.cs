@@ -235,12 +235,12 @@ public class MapController : MonoBehaviour {
         return (countryId == 0) ? 0.0f : -ContentWidth;
     }
 
-    void Translate(Vector2 screenDelta)
+    void Translate(Vector2 delta)
     {
         if (LeanTouch.GetCamera(ref Camera, null) == true)
         {
             var screenPoint = Camera.WorldToScreenPoint(transform.position);
-            screenPoint += (Vector3)screenDelta;
+            screenPoint += (Vector3)delta;
 
             var newPosition = Camera.ScreenToWorldPoint(screenPoint);
             // Clamped to the two country positions so the drag cannot overscroll either edge.

@@ -445,10 +445,10 @@ public class Profile : MonoBehaviour
             int questId = data.QuestsData.GetPool(tag).RollAndPopQuestId();
             // The quest is assigned at its completion count, capped at its top level. A quest with
             // 3 levels done 5 times gets level 2.
-            int eqDone = data.QuestsData.GetPool(tag).GetCompletedTimes(questId);
-            int eqMax = QuestsConfig.Instance.GetPool(tag).GetQuestInfo(questId).Levels - 1;
-            int eq = Mathf.Min(eqDone, eqMax);
-            data.QuestsData.Slots[slotId].Assign(questId, eq);
+            int completedTimes = data.QuestsData.GetPool(tag).GetCompletedTimes(questId);
+            int levelMax = QuestsConfig.Instance.GetPool(tag).GetQuestInfo(questId).Levels - 1;
+            int level = Mathf.Min(completedTimes, levelMax);
+            data.QuestsData.Slots[slotId].Assign(questId, level);
         }
     }
 

@@ -108,22 +108,22 @@ public class ProfileData
         frameUnlockedIds.Clear();
         frameOwnedIds.Clear();
 
-        foreach (var i in portraitsDefault) 
+        foreach (var portrait in portraitsDefault) 
         {
-            switch (i.StatusDefault)
+            switch (portrait.StatusDefault)
             {
-                case ProfileItemStatus.Owned: portraitOwnedIds.Add(i.Id); break;
-                case ProfileItemStatus.Unlocked: portraitUnlockedIds.Add(i.Id); break;
+                case ProfileItemStatus.Owned: portraitOwnedIds.Add(portrait.Id); break;
+                case ProfileItemStatus.Unlocked: portraitUnlockedIds.Add(portrait.Id); break;
                 default: break;
             }
         }
 
-        foreach (var i in framesDefault)
+        foreach (var frame in framesDefault)
         {
-            switch (i.StatusDefault)
+            switch (frame.StatusDefault)
             {
-                case ProfileItemStatus.Owned: frameOwnedIds.Add(i.Id); break;
-                case ProfileItemStatus.Unlocked: frameUnlockedIds.Add(i.Id); break;
+                case ProfileItemStatus.Owned: frameOwnedIds.Add(frame.Id); break;
+                case ProfileItemStatus.Unlocked: frameUnlockedIds.Add(frame.Id); break;
                 default: break;
             }
         }

@@ -47,8 +47,8 @@ public class ProfileQuestsPoolData
 			ResetAvailableQuests();
 		}
 
-		int id = UnityEngine.Random.Range(0, PoolOfAvailableQuestsIds.Count);
-		int questId = PoolOfAvailableQuestsIds[id];
+		int index = UnityEngine.Random.Range(0, PoolOfAvailableQuestsIds.Count);
+		int questId = PoolOfAvailableQuestsIds[index];
 		// Removes by value, which takes the first match; ids are expected to be unique in the
 		// pool.
 		PoolOfAvailableQuestsIds.Remove(questId);

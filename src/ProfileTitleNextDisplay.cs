@@ -40,11 +40,11 @@ public class ProfileTitleNextDisplay : ProfileListener
 		// refreshes change nothing until localization sets the text again.
 		if (Profile != null && !string.IsNullOrEmpty(Localize.MainTranslation))
 		{
-			string nextTitleTag = Profile.TitleTermNext;
+			string nextTitleTerm = Profile.TitleTermNext;
 
-			if (!string.IsNullOrEmpty(nextTitleTag))
+			if (!string.IsNullOrEmpty(nextTitleTerm))
 			{
-				Localize.MainTranslation = Localize.MainTranslation.Replace(TitleTag, ScriptLocalization.Get(nextTitleTag));
+				Localize.MainTranslation = Localize.MainTranslation.Replace(TitleTag, ScriptLocalization.Get(nextTitleTerm));
 				return;
 			}
 		}

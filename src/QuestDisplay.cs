@@ -29,9 +29,9 @@ public class QuestDisplay : MonoBehaviour
 	public void Setup(QuestSlot quest)
 	{
 		// A negative id marks an empty slot, which shows only the no-quest text.
-		bool isActive = quest.Id >= 0;
+		bool hasQuest = quest.Id >= 0;
 
-		if (isActive)
+		if (hasQuest)
 		{
 			QuestInfo.LevelInformation info = QuestsConfig.Instance.GetQuestLevelInfo(quest.PoolTag, quest.Id, quest.Level);
 			Gfx.sprite = info.Gfx;
@@ -41,10 +41,10 @@ public class QuestDisplay : MonoBehaviour
 			progress.SetProgress(quest.Progress, quest.ProgressMax);
 		}
 
-		Gfx.gameObject.SetActive(isActive);
-		Description.gameObject.SetActive(isActive);
-		rewardValue.gameObject.SetActive(isActive);
-		progress.gameObject.SetActive(isActive);
-		NoQuestInfo.gameObject.SetActive(!isActive);
+		Gfx.gameObject.SetActive(hasQuest);
+		Description.gameObject.SetActive(hasQuest);
+		rewardValue.gameObject.SetActive(hasQuest);
+		progress.gameObject.SetActive(hasQuest);
+		NoQuestInfo.gameObject.SetActive(!hasQuest);
 	}
 }

@@ -42,14 +42,14 @@ public class QuestSlot
         ProgressSnaphot = Progress;
     }
 
-    public bool DoProgress(int newProgress = -1)
+    public bool DoProgress(int amount = -1)
     {
         // Once at the goal, nothing changes, listeners are not called and false is returned.
         if (Progress < ProgressMax)
         {
             // The default negative amount completes the quest at once; otherwise it adds, capped:
             // 3 of 5 plus 4 gives 5.
-            Progress = (newProgress < 0) ? ProgressMax : Mathf.Min(Progress + newProgress, ProgressMax);
+            Progress = (amount < 0) ? ProgressMax : Mathf.Min(Progress + amount, ProgressMax);
             OnProgress?.Invoke();
             return true;
         }

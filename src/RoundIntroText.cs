@@ -33,22 +33,22 @@ public class RoundIntroText : MonoBehaviour {
 
     void RefreshRoundInfo() {
         I2.Loc.Localize counterLocalizer = roundText.GetComponent<I2.Loc.Localize> ();
-        string roundCounterText;
+        string roundCounterTerm;
         switch (GameplayController.Instance.Round) {
             case 0:
-                roundCounterText = "UI/UI_HUD_ROUND_1";
+                roundCounterTerm = "UI/UI_HUD_ROUND_1";
                 break;
             case 1:
-                roundCounterText = "UI/UI_HUD_ROUND_2";
+                roundCounterTerm = "UI/UI_HUD_ROUND_2";
                 break;
             case 2:
-                roundCounterText =  "UI/UI_HUD_ROUND_3";
+                roundCounterTerm =  "UI/UI_HUD_ROUND_3";
                 break;
             default:
-                roundCounterText = "UI/UI_HUD_ROUND_1";
+                roundCounterTerm = "UI/UI_HUD_ROUND_1";
                 break;
         }
-        counterLocalizer.SetTerm(roundCounterText);
+        counterLocalizer.SetTerm(roundCounterTerm);
     }
 
     void StartAnimation() {

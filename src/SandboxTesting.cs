@@ -26,13 +26,12 @@ public class SandboxTesting : MonoBehaviour
 
 	public void SpawnBuildings()
 	{
-		Card.Type t = Card.Type.BloodTearSpring;
 		foreach (Building building in Buildings)
 		{
 			// Random.Range with int arguments excludes the upper bound, so each building gets one
 			// of card types 0 to 17.
-			t = (Card.Type)UnityEngine.Random.Range(0, Card.cardsNumber);
-			building.Build(t, true);
+			Card.Type type = (Card.Type)UnityEngine.Random.Range(0, Card.cardsNumber);
+			building.Build(type, true);
 		}
 	}
 
@@ -45,9 +44,9 @@ public class SandboxTesting : MonoBehaviour
 
 		// Nearest buildings (smallest DistanceSqr) fall first, each DemolishInterval after the
 		// previous one; with the defaults that is 0.5 s, 0.8 s, 1.1 s and so on.
-		List<Building> bds = Buildings.OrderBy(x => x.DistanceSqr).ToList();
+		List<Building> buildingsByDistance = Buildings.OrderBy(x => x.DistanceSqr).ToList();
 		float delay = DemolishStartingDelay;
-		foreach (Building building in bds)
+		foreach (Building building in buildingsByDistance)
 		{
 			building.Demolish(true, delay);
 			delay += DemolishInterval;

@@ -20,10 +20,10 @@ public class Tutorial
         Init();
     }
 
-    public TutorialStep GetStep(int round, int step)
+    public TutorialStep GetStep(int round, int turn)
     {
-        // Example: round 2, step 4 gives index 18, the last step.
-        return Steps[round * 7 + step];
+        // Example: round 2, turn 4 gives index 18, the last step.
+        return Steps[round * 7 + turn];
     }
 
     private void Init()
