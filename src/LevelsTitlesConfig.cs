@@ -65,19 +65,19 @@ public class LevelsTitlesConfig : MonoBehaviour
     public int LevelRelativeXP(int xp)
     {
         int lvl = GetLevel(xp);
-        int nextLvRequir = ProfilesManager.Instance.Titles.GetLevelXPRequirement(lvl + 1);
-        int currentLvlRequir = ProfilesManager.Instance.Titles.GetLevelXPRequirement(lvl);
+        int nextLevelRequirement = ProfilesManager.Instance.Titles.GetLevelXPRequirement(lvl + 1);
+        int currentLevelRequirement = ProfilesManager.Instance.Titles.GetLevelXPRequirement(lvl);
 
         // Within a level this is the XP earned past its threshold. Requirements 100 and 250 with
         // 120 xp give 20.
-        if(nextLvRequir >= xp)
+        if(nextLevelRequirement >= xp)
         {
-            return xp - currentLvlRequir;
+            return xp - currentLevelRequirement;
         }
 
         // Reached only at max level with xp above the top requirement, where it returns the top
         // requirement itself.
-        return currentLvlRequir;
+        return currentLevelRequirement;
     }
 
     public string LevelProgressionTextGenerate(int xp)
@@ -93,14 +93,14 @@ public class LevelsTitlesConfig : MonoBehaviour
     public float LevelProgressionCalculate(int xp)
     {
         int lvl = GetLevel(xp);
-        int nextLvRequir = ProfilesManager.Instance.Titles.GetLevelXPRequirement(lvl + 1);
+        int nextLevelRequirement = ProfilesManager.Instance.Titles.GetLevelXPRequirement(lvl + 1);
 
         // At or past the next requirement, which includes max level, progress is full (1). This
         // avoids dividing by zero.
-        if (nextLvRequir > xp)
+        if (nextLevelRequirement > xp)
         {
-            int currentLvlRequir = ProfilesManager.Instance.Titles.GetLevelXPRequirement(lvl);
-            return (float)(xp - currentLvlRequir) / (nextLvRequir - currentLvlRequir);
+            int currentLevelRequirement = ProfilesManager.Instance.Titles.GetLevelXPRequirement(lvl);
+            return (float)(xp - currentLevelRequirement) / (nextLevelRequirement - currentLevelRequirement);
         }
 
         return 1;
